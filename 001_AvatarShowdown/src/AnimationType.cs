@@ -1,0 +1,43 @@
+#pragma warning disable 109
+
+
+namespace Avatar_Showdown {
+	/// <summary>
+	/// Values follow declaration order, so inserting a member renumbers later ones.
+	/// </summary>
+	public enum AnimationType {
+		Shocked,
+		
+		Angry,
+		
+		Confused,
+		
+		Sad,
+		
+		Yawn,
+		
+		Crying,
+		
+		Celebrate,
+		
+		Laugh,
+		
+		Idle4,
+		
+		Punch,
+		
+		Faint,
+		
+		Test,
+		
+		Kick,
+		
+		Stance,
+		
+		Chair,
+		
+		Massage,
+		
+		Bed,
+	}
+}

@@ -1,0 +1,11 @@
+#pragma warning disable 109
+
+
+namespace Avatar_Showdown {
+	/// <summary>
+	/// Its only member, massage, has the value 0.
+	/// </summary>
+	internal enum bonePose {
+		massage,
+	}
+}
