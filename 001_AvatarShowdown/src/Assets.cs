@@ -11,7 +11,7 @@ using Animation = CustomAvatarAnimation.CustomAvatarAnimationData;
 
 namespace Avatar_Showdown
 {
-    static class Assets
+    static partial class Assets
     {
         #region static String
         public static String jonnyMessage;
@@ -133,6 +133,11 @@ namespace Avatar_Showdown
             tx_spinner = content.Load<Texture2D>("textures/spinner");
             tx_checkmark = content.Load<Texture2D>("textures/checkmark");
             tx_title = content.Load<Texture2D>("textures/title/title");
+            tx_title_avatar = content.Load<Texture2D>("textures/title/title_avatar");
+            tx_title_zombie = content.Load<Texture2D>("textures/title/title_zombie");
+            tx_title_massage = content.Load<Texture2D>("textures/title/title_massage");
+            tx_title_online = content.Load<Texture2D>("textures/title/title_online");
+            tx_title_two = content.Load<Texture2D>("textures/title/title_two");
 
             tx_calleVoScreen = content.Load<Texture2D>("textures/callevo_screen");
 
@@ -158,6 +163,7 @@ namespace Avatar_Showdown
             #endregion
 
             #region Load Sounds
+            sfx_announce = content.Load<SoundEffect>("audio/announce");
             sfx_avatar_brains = content.Load<SoundEffect>("zombie/brains");
             sfx_zombie_massage = content.Load<SoundEffect>("zombie/massage");
             sfx_zombie_moan1 = content.Load<SoundEffect>("zombie/moan1");

@@ -26,9 +26,9 @@ namespace Avatar_Showdown
         {
             this.sessionType = sessionType;
             this.playMode = playMode;
-            // Only a Live match keeps the zombie flags; solo and local play always start with both
+            // Only a solo match keeps the zombie flags; local and Live play always start with both
             // cleared.
-            if (playMode != PlayMode.Live)
+            if (playMode != PlayMode.Solo)
             {
                 Sts.zombieMode = false;
                 Sts.reallyZombieMode = false;

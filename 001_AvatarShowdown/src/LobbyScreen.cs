@@ -97,7 +97,7 @@ namespace Avatar_Showdown
                 {
                     NetworkSessionComponent.EndSessionImmediately(ScreenManager);
                     MessageBoxScreen dis = new MessageBoxScreen("you have been disconnected");
-                    Functions.GoToMainMenu(dis);
+                    Functions.GoToMainMenu(dis, null);
                 }
                 // The session has to be pumped every frame to send and receive data and to raise
                 // its state changes.

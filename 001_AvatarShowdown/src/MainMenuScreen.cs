@@ -79,6 +79,7 @@ namespace Avatar_Showdown
             MenuEntries.Add(pointsMenuEntry);
             MenuEntries.Add(tellMenuEntry);
             MenuEntries.Add(creditsMenuEntry);
+            MenuEntries.Add(xMENU);
          
             if (Guide.IsTrialMode)
             {

@@ -7,12 +7,11 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Input;
 
-using AvatarCustomAnimation;
 
 namespace Avatar_Showdown
 {
     /// <summary>
-    /// Base for networked screens. While the session is in the lobby state it sends local gamer
+    /// Base for networked screens. While the session is in the playing state it sends local gamer
     /// data and reads remote data each frame through the overridable hooks.
     /// </summary>
     class OnlineGameScreen : GameScreen
@@ -84,7 +83,7 @@ namespace Avatar_Showdown
                         new LobbyScreen(networkSession));
                         
                 }
-                else if (networkSession.SessionState == NetworkSessionState.Lobby)
+                else if (networkSession.SessionState == NetworkSessionState.Playing)
                 {
                     // Every gamer is tagged before any data is written.
                     foreach (NetworkGamer gamer in networkSession.AllGamers)

@@ -154,7 +154,7 @@ namespace Avatar_Showdown
                 new MessageBoxScreen("you have been disconnected", false);
 
             //quit the match
-            Functions.GoToMainMenu(errorScreen);
+            Functions.GoToMainMenu(errorScreen, null);
 
 
 

@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Sp = Microsoft.Xna.Framework.GamerServices.SignedInGamer;
 using Gc = Microsoft.Xna.Framework.GamerServices.Guide;
-using Switchboard4;
 #endregion
 
 namespace Avatar_Showdown

@@ -126,7 +126,7 @@ namespace Avatar_Showdown
         public void HandleInput(InputState input)
         {
             // CPU players and players with no attached gamer get no pad input here.
-            if (playerType == PlayerType.Human && gamer != null)
+            if (playerType == PlayerType.Gamer && gamer != null)
             {                
                 PlayerIndex playerIndexVictim;
 

@@ -117,8 +117,8 @@ namespace Avatar_Showdown
 
             // The outer flag picks the first option half the time; otherwise the inner flag splits
             // the rest, so each other option comes up 25% of the time.
-            winnerAvatar.PlayAnimation(whichWay ? AnimationType.Sway : (whichFace ? AnimationType.MixingIt : AnimationType.MugDance));
-            winnerAvatar.SetExpression(whichWay ? ExpressionType.Happy : (whichFace ? ExpressionType.Exasperated : ExpressionType.Exasperated));
+            winnerAvatar.PlayAnimation(whichWay ? AnimationType.Celebrate : (whichFace ? AnimationType.Laugh : AnimationType.Idle4));
+            winnerAvatar.SetExpression(whichWay ? ExpressionType.Happy : (whichFace ? ExpressionType.Tired : ExpressionType.Tired));
             
             loserAvatar.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X - offset, down, zoom);
             loserAvatar.Rotation = new Vector3(0, rotation, 0);
@@ -126,8 +126,8 @@ namespace Avatar_Showdown
             whichWay = Tools.GetRandomBool(0.5f);   // 50% ==> bool is true
             whichFace = Tools.GetRandomBool(0.5f);   // 50% ==> bool is true
 
-            loserAvatar.PlayAnimation(whichWay ? AnimationType.Wipe : (whichFace ? AnimationType.Shrug : AnimationType.Flex));
-            loserAvatar.SetExpression(whichWay ? ExpressionType.Dazed : (whichFace ? ExpressionType.Hurt : ExpressionType.Smiling));
+            loserAvatar.PlayAnimation(whichWay ? AnimationType.Sad : (whichFace ? AnimationType.Confused : AnimationType.Crying));
+            loserAvatar.SetExpression(whichWay ? ExpressionType.Dazed : (whichFace ? ExpressionType.Sad : ExpressionType.Happy));
         }
 
         public override void UnloadContent()

@@ -1,7 +1,0 @@
-namespace Avatar_Showdown
-{
-    /// <summary>
-    /// Callback that takes no arguments and returns nothing.
-    /// </summary>
-    public delegate void NotifyHandler();
-}

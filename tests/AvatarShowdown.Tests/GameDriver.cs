@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Avatar_Showdown.Tests
+{
+    /// <summary>
+    /// Builds the real Game1, steps it frame by frame and presses the stand-in pads, as a player
+    /// at the console would.
+    /// </summary>
+    internal sealed class GameDriver : IDisposable
+    {
+        public readonly Game1 Game;
+        readonly StringWriter output = new StringWriter();
+        readonly TextWriter oldOut = Console.Out;
+
+        public GameDriver()
+        {
+            ResetStatics();
+            Console.SetOut(output);
+            Game = new Game1();
+        }
+
+        /// <summary>
+        /// Puts every static field of the game back to its first value, so each test starts as
+        /// a fresh run of the program.
+        /// </summary>
+        static void ResetStatics()
+        {
+            foreach (Type type in typeof(Game1).Assembly.GetTypes())
+            {
+                if (type.Name.Contains("<") || type.IsGenericTypeDefinition)
+                    continue;
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+                if (type.TypeInitializer != null)
+                    type.TypeInitializer.Invoke(null, null);
+            }
+        }
+
+        /// <summary>What the stand-in printed so far: screens, rumble, guide messages.</summary>
+        public string Output { get { return output.ToString(); } }
+
+        public string Text { get { return Game.GraphicsDevice.ScreenText; } }
+
+        public GameScreen[] Screens { get { return Assets.ScreenManager.GetScreens(); } }
+
+        public T Top<T>() where T : GameScreen
+        {
+            return Screens.OfType<T>().LastOrDefault();
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                Game.RunOneFrame();
+        }
+
+        public void Seconds(double seconds)
+        {
+            Frames((int)Math.Ceiling(seconds * 60));
+        }
+
+        /// <summary>Steps frames until the condition holds, failing after the given seconds.</summary>
+        public void Until(Func<bool> condition, double seconds = 20)
+        {
+            for (int i = 0; i < seconds * 60; i++)
+            {
+                if (condition())
+                    return;
+                Game.RunOneFrame();
+            }
+            Assert.True(condition(), "timed out; screens: " + string.Join(", ", Screens.Select(s => s.GetType().Name)) + "\n" + Text);
+        }
+
+        /// <summary>Types one pad command line and lets the game take it in.</summary>
+        public void Press(string line)
+        {
+            GamePad.Feed(line);
+            Frames(12);
+        }
+
+        /// <summary>From the splash to the main menu, as a player pressing start on pad One.</summary>
+        public void ToMainMenu()
+        {
+            Until(() => Top<PressStartScreen>() != null && Text.Contains(Resources.PressStart));
+            Press("start");
+            Until(() => Top<MainMenuScreen>() != null && Top<MainMenuScreen>().ScreenState == ScreenState.Active);
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(oldOut);
+            Game.Dispose();
+        }
+    }
+}
