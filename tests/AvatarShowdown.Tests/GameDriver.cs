@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -43,7 +44,14 @@ namespace Avatar_Showdown.Tests
                         field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
                 }
                 if (type.TypeInitializer != null)
-                    type.TypeInitializer.Invoke(null, null);
+                {
+                    // Reflection runs a class constructor only once, so call it through IL.
+                    DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+                    ILGenerator il = rerun.GetILGenerator();
+                    il.Emit(OpCodes.Call, type.TypeInitializer);
+                    il.Emit(OpCodes.Ret);
+                    rerun.Invoke(null, null);
+                }
             }
         }
 
@@ -92,7 +100,7 @@ namespace Avatar_Showdown.Tests
         /// <summary>From the splash to the main menu, as a player pressing start on pad One.</summary>
         public void ToMainMenu()
         {
-            Until(() => Top<PressStartScreen>() != null && Text.Contains(Resources.PressStart));
+            Until(() => Top<PressStartScreen>() != null && Text.Contains(Resources.PressStart.ToLower()));
             Press("start");
             Until(() => Top<MainMenuScreen>() != null && Top<MainMenuScreen>().ScreenState == ScreenState.Active);
         }
