@@ -60,7 +60,10 @@ namespace Avatar_Showdown.Tests
 
         public string Text { get { return Game.GraphicsDevice.ScreenText; } }
 
-        public GameScreen[] Screens { get { return Assets.ScreenManager.GetScreens(); } }
+        public GameScreen[] Screens
+        {
+            get { return Assets.ScreenManager == null ? new GameScreen[0] : Assets.ScreenManager.GetScreens(); }
+        }
 
         public T Top<T>() where T : GameScreen
         {
