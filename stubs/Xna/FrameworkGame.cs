@@ -64,7 +64,6 @@ namespace Microsoft.Xna.Framework
         public bool Enabled
         {
             get { return enabled; }
-            set { enabled = value; }
         }
 
         public virtual void Initialize()
@@ -103,7 +102,6 @@ namespace Microsoft.Xna.Framework
         public bool Visible
         {
             get { return visible; }
-            set { visible = value; }
         }
 
         public override void Initialize()
@@ -264,7 +262,6 @@ namespace Microsoft.Xna.Framework
         public ContentManager Content
         {
             get { return content; }
-            set { content = value; }
         }
 
         public GraphicsDevice GraphicsDevice

@@ -36,7 +36,7 @@ namespace Microsoft.Xna.Framework
         }
     }
 
-    public struct Point : IEquatable<Point>
+    public struct Point
     {
         public int X;
         public int Y;
@@ -46,14 +46,9 @@ namespace Microsoft.Xna.Framework
             X = x;
             Y = y;
         }
-
-        public bool Equals(Point other) { return X == other.X && Y == other.Y; }
-        public override bool Equals(object obj) { return obj is Point && Equals((Point)obj); }
-        public override int GetHashCode() { return X ^ (Y << 16); }
-        public override string ToString() { return "{X:" + X + " Y:" + Y + "}"; }
     }
 
-    public struct Rectangle : IEquatable<Rectangle>
+    public struct Rectangle
     {
         public int X;
         public int Y;
@@ -81,11 +76,6 @@ namespace Microsoft.Xna.Framework
             Width += horizontalAmount * 2;
             Height += verticalAmount * 2;
         }
-
-        public bool Equals(Rectangle other) { return X == other.X && Y == other.Y && Width == other.Width && Height == other.Height; }
-        public override bool Equals(object obj) { return obj is Rectangle && Equals((Rectangle)obj); }
-        public override int GetHashCode() { return X ^ Y ^ Width ^ Height; }
-        public override string ToString() { return "{X:" + X + " Y:" + Y + " Width:" + Width + " Height:" + Height + "}"; }
     }
 
     public struct Vector2 : IEquatable<Vector2>
@@ -141,7 +131,6 @@ namespace Microsoft.Xna.Framework
         public bool Equals(Vector2 other) { return this == other; }
         public override bool Equals(object obj) { return obj is Vector2 && Equals((Vector2)obj); }
         public override int GetHashCode() { return X.GetHashCode() ^ Y.GetHashCode(); }
-        public override string ToString() { return "{X:" + X + " Y:" + Y + "}"; }
     }
 
     public struct Vector3 : IEquatable<Vector3>
@@ -198,10 +187,9 @@ namespace Microsoft.Xna.Framework
         public bool Equals(Vector3 other) { return this == other; }
         public override bool Equals(object obj) { return obj is Vector3 && Equals((Vector3)obj); }
         public override int GetHashCode() { return X.GetHashCode() ^ Y.GetHashCode() ^ Z.GetHashCode(); }
-        public override string ToString() { return "{X:" + X + " Y:" + Y + " Z:" + Z + "}"; }
     }
 
-    public struct Matrix : IEquatable<Matrix>
+    public struct Matrix
     {
         public float M11, M12, M13, M14;
         public float M21, M22, M23, M24;
@@ -227,7 +215,6 @@ namespace Microsoft.Xna.Framework
         public Vector3 Translation
         {
             get { return new Vector3(M41, M42, M43); }
-            set { M41 = value.X; M42 = value.Y; M43 = value.Z; }
         }
 
         public static Matrix CreateTranslation(Vector3 position)
@@ -338,15 +325,5 @@ namespace Microsoft.Xna.Framework
             r.M44 = a.M41 * b.M14 + a.M42 * b.M24 + a.M43 * b.M34 + a.M44 * b.M44;
             return r;
         }
-
-        public bool Equals(Matrix other)
-        {
-            return M11 == other.M11 && M12 == other.M12 && M13 == other.M13 && M14 == other.M14
-                && M21 == other.M21 && M22 == other.M22 && M23 == other.M23 && M24 == other.M24
-                && M31 == other.M31 && M32 == other.M32 && M33 == other.M33 && M34 == other.M34
-                && M41 == other.M41 && M42 == other.M42 && M43 == other.M43 && M44 == other.M44;
-        }
-        public override bool Equals(object obj) { return obj is Matrix && Equals((Matrix)obj); }
-        public override int GetHashCode() { return M11.GetHashCode() ^ M22.GetHashCode() ^ M33.GetHashCode() ^ M41.GetHashCode() ^ M42.GetHashCode() ^ M43.GetHashCode(); }
     }
 }

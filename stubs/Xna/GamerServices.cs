@@ -153,7 +153,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public enum GamerPresenceMode
     {
-        None,
         ChallengeManeuvers,
     }
 

@@ -25,13 +25,9 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public struct Viewport
     {
-        private int x;
-        private int y;
         private int width;
         private int height;
 
-        public int X { get { return x; } set { x = value; } }
-        public int Y { get { return y; } set { y = value; } }
         public int Width { get { return width; } set { width = value; } }
         public int Height { get { return height; } set { height = value; } }
 
@@ -47,7 +43,7 @@ namespace Microsoft.Xna.Framework.Graphics
             {
                 int marginX = (int)(width * 0.1f);
                 int marginY = (int)(height * 0.1f);
-                return new Rectangle(x + marginX, y + marginY, width - 2 * marginX, height - 2 * marginY);
+                return new Rectangle(marginX, marginY, width - 2 * marginX, height - 2 * marginY);
             }
         }
     }
@@ -72,7 +68,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public Viewport Viewport
         {
             get { return viewport; }
-            set { viewport = value; }
         }
 
         public bool IsDisposed { get { return isDisposed; } }
@@ -201,7 +196,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public int LineSpacing
         {
             get { return lineSpacing; }
-            set { lineSpacing = value; }
         }
 
         /// <summary>A monospace measure: the longest line's characters by the lines.</summary>

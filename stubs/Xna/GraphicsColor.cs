@@ -23,9 +23,9 @@ namespace Microsoft.Xna.Framework.Graphics
             this.a = a;
         }
 
-        public byte R { get { return r; } set { r = value; } }
-        public byte G { get { return g; } set { g = value; } }
-        public byte B { get { return b; } set { b = value; } }
+        public byte R { get { return r; } }
+        public byte G { get { return g; } }
+        public byte B { get { return b; } }
         public byte A { get { return a; } set { a = value; } }
 
         public static Color Black { get { return new Color(0, 0, 0); } }
@@ -79,6 +79,5 @@ namespace Microsoft.Xna.Framework.Graphics
         public bool Equals(Color other) { return r == other.r && g == other.g && b == other.b && a == other.a; }
         public override bool Equals(object obj) { return obj is Color && Equals((Color)obj); }
         public override int GetHashCode() { return (r << 24) | (g << 16) | (b << 8) | a; }
-        public override string ToString() { return "{R:" + r + " G:" + g + " B:" + b + " A:" + a + "}"; }
     }
 }

@@ -112,17 +112,6 @@ namespace Microsoft.Xna.Framework.Net
 
         public GamerCollection<LocalNetworkGamer> LocalGamers { get { return localGamerCollection; } }
 
-        public NetworkGamer Host
-        {
-            get
-            {
-                NetworkGamer host;
-                if (shared.HostMember != null && gamers.TryGetValue(shared.HostMember, out host) && allGamers.Contains(host))
-                    return host;
-                return null;
-            }
-        }
-
         public bool IsHost { get { return shared.HostConsole == this; } }
 
         public bool IsEveryoneReady
@@ -488,7 +477,7 @@ namespace Microsoft.Xna.Framework.Net
                     return;
             }
             if (ended && SessionEnded != null)
-                SessionEnded(this, new NetworkSessionEndedEventArgs(NetworkSessionEndReason.HostEndedSession));
+                SessionEnded(this, new NetworkSessionEndedEventArgs());
         }
 
         // Called with the lock held: makes this console's gamer lists follow the session's

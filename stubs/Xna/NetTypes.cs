@@ -20,14 +20,6 @@ namespace Microsoft.Xna.Framework.Net
         Ended,
     }
 
-    public enum NetworkSessionEndReason
-    {
-        ClientSignedOut,
-        HostEndedSession,
-        RemovedByHost,
-        Disconnected,
-    }
-
     public enum NetworkSessionJoinError
     {
         SessionNotFound,
@@ -87,14 +79,6 @@ namespace Microsoft.Xna.Framework.Net
 
     public class NetworkSessionEndedEventArgs : EventArgs
     {
-        private NetworkSessionEndReason endReason;
-
-        public NetworkSessionEndedEventArgs(NetworkSessionEndReason endReason)
-        {
-            this.endReason = endReason;
-        }
-
-        public NetworkSessionEndReason EndReason { get { return endReason; } }
     }
 
     public class InviteAcceptedEventArgs : EventArgs
@@ -118,8 +102,6 @@ namespace Microsoft.Xna.Framework.Net
         private SharedSession session;
         private List<SignedInGamer> localGamers;
         private string hostGamertag;
-        private int openPublicGamerSlots;
-        private int currentGamerCount;
         private bool isDisposed;
 
         internal AvailableNetworkSession(SharedSession session, List<SignedInGamer> localGamers)
@@ -127,8 +109,6 @@ namespace Microsoft.Xna.Framework.Net
             this.session = session;
             this.localGamers = localGamers;
             hostGamertag = session.HostMember.SignedInGamer.Gamertag;
-            openPublicGamerSlots = session.OpenPublicGamerSlots;
-            currentGamerCount = session.Members.Count;
         }
 
         internal SharedSession Session { get { return session; } }
@@ -145,10 +125,6 @@ namespace Microsoft.Xna.Framework.Net
         }
 
         public string HostGamertag { get { return hostGamertag; } }
-
-        public int OpenPublicGamerSlots { get { return openPublicGamerSlots; } }
-
-        public int CurrentGamerCount { get { return currentGamerCount; } }
     }
 
     public sealed class AvailableNetworkSessionCollection : ReadOnlyCollection<AvailableNetworkSession>, IDisposable
