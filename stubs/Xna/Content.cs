@@ -82,7 +82,11 @@ namespace Microsoft.Xna.Framework.Content
             try
             {
                 if (type == typeof(Texture2D))
-                    return Texture2D.FromPng(File.ReadAllBytes(path));
+                {
+                    Texture2D texture = Texture2D.FromPng(File.ReadAllBytes(path));
+                    texture.Name = assetName;
+                    return texture;
+                }
                 if (type == typeof(SpriteFont))
                     return ReadFont(path);
                 if (type == typeof(SoundEffect))

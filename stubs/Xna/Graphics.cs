@@ -1,5 +1,5 @@
 // Stands in for XNA 3.1 (Microsoft.Xna.Framework.Graphics); no part of the game. There is no
-// window: the screen is the text drawn in each frame.
+// window: the screen is the text (and the pictures' names) drawn in each frame.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -53,7 +53,7 @@ namespace Microsoft.Xna.Framework.Graphics
         private Viewport viewport;
         private bool isDisposed;
         private readonly object frameLock = new object();
-        // The strings drawn since the last Present, in first-draw order, with their last colour.
+        // The strings (and pictures) drawn since the last Present, in first-draw order, with their last colour.
         private List<string> frameTexts = new List<string>();
         private Dictionary<string, Color> frameColors = new Dictionary<string, Color>();
         private string screenText = "";
@@ -151,6 +151,9 @@ namespace Microsoft.Xna.Framework.Graphics
             this.height = height;
         }
 
+        /// <summary>The asset name it was loaded under, or null.</summary>
+        internal string Name;
+
         public int Width { get { return width; } }
         public int Height { get { return height; } }
 
@@ -241,11 +244,14 @@ namespace Microsoft.Xna.Framework.Graphics
             inBeginEnd = false;
         }
 
-        private void CheckDraw(Texture2D texture)
+        // A picture stands on the text screen as its asset name in angle brackets.
+        private void CheckDraw(Texture2D texture, Color color)
         {
             if (texture == null)
                 throw new ArgumentNullException("texture");
             CheckBegin();
+            if (texture.Name != null)
+                graphicsDevice.RecordString("<" + texture.Name + ">", color);
         }
 
         private void CheckBegin()
@@ -256,32 +262,32 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Color color)
         {
-            CheckDraw(texture);
+            CheckDraw(texture, color);
         }
 
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color)
         {
-            CheckDraw(texture);
+            CheckDraw(texture, color);
         }
 
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, SpriteEffects effects, float layerDepth)
         {
-            CheckDraw(texture);
+            CheckDraw(texture, color);
         }
 
         public void Draw(Texture2D texture, Vector2 position, Color color)
         {
-            CheckDraw(texture);
+            CheckDraw(texture, color);
         }
 
         public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color)
         {
-            CheckDraw(texture);
+            CheckDraw(texture, color);
         }
 
         public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
-            CheckDraw(texture);
+            CheckDraw(texture, color);
         }
 
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color)

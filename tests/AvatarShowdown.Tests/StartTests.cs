@@ -13,6 +13,7 @@ namespace Avatar_Showdown.Tests
             {
                 game.Frames(1);
                 Assert.IsType<SplashScreen>(game.Screens.Last());
+                Assert.Contains("<textures/logo>  [White]", game.Text);
 
                 game.ToMainMenu();
 
