@@ -213,10 +213,13 @@ namespace Microsoft.Xna.Framework.GamerServices
             set { lightDirection = value; }
         }
 
+        // An avatar stands on the text screen by its face: eyes, eyebrows and mouth.
         public void Draw(IList<Matrix> bones, AvatarExpression expression)
         {
             if (isDisposed)
                 throw new ObjectDisposedException("AvatarRenderer");
+            Microsoft.Xna.Framework.Graphics.GraphicsDevice.Current.RecordString(string.Format("<avatar eyes {0} {1} brows {2} {3} mouth {4}>",
+                (int)expression.LeftEye, (int)expression.RightEye, (int)expression.LeftEyebrow, (int)expression.RightEyebrow, (int)expression.Mouth), Microsoft.Xna.Framework.Graphics.Color.White);
         }
 
         public void Dispose()

@@ -59,10 +59,14 @@ namespace Microsoft.Xna.Framework.Graphics
         private string screenText = "";
         private string lastPrinted = "";
 
+        /// <summary>The device of the running game; the avatar renderer draws on it.</summary>
+        internal static GraphicsDevice Current;
+
         internal GraphicsDevice(int width, int height)
         {
             viewport.Width = width;
             viewport.Height = height;
+            Current = this;
         }
 
         public Viewport Viewport
