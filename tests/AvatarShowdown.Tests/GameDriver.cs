@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Net;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -63,6 +64,24 @@ namespace Avatar_Showdown.Tests
         public GameScreen[] Screens
         {
             get { return Assets.ScreenManager == null ? new GameScreen[0] : Assets.ScreenManager.GetScreens(); }
+        }
+
+        /// <summary>The session the game registered as its NetworkSession service, or null.</summary>
+        public NetworkSession Session
+        {
+            get { return (NetworkSession)Game.Services.GetService(typeof(NetworkSession)); }
+        }
+
+        /// <summary>Reads a field of the game's own, declared on the object's type or a base.</summary>
+        public static T Field<T>(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (field != null)
+                    return (T)field.GetValue(owner);
+            }
+            throw new MissingFieldException(name);
         }
 
         public T Top<T>() where T : GameScreen

@@ -20,12 +20,17 @@ namespace Avatar_Showdown.Tests
             game.Press("down");
             game.Press("a");
             game.Until(() => game.Top<LobbyScreen>() != null && game.Top<LobbyScreen>().ScreenState == ScreenState.Active);
-            return Session(game);
+            return game.Session;
         }
 
-        static NetworkSession Session(GameDriver game)
+        /// <summary>To the lobby, where pad Two signs in and joins.</summary>
+        static NetworkSession ToLobbyWithTwo(GameDriver game)
         {
-            return (NetworkSession)game.Game.Services.GetService(typeof(NetworkSession));
+            NetworkSession session = ToLobby(game);
+            game.Press("2:a");
+            game.Until(() => session.AllGamers.Count == 2);
+            game.Frames(12);
+            return session;
         }
 
         static MasNetData Data(NetworkSession session, int gamer)
@@ -36,8 +41,7 @@ namespace Avatar_Showdown.Tests
         /// <summary>The avatars seated in the match, in the order the screen added them.</summary>
         static List<Avatar> Avatars(OnlineMassageScreen screen)
         {
-            FieldInfo field = typeof(OnlineMassageScreen).GetField("AvatarManager", BindingFlags.NonPublic | BindingFlags.Instance);
-            return ((AvatarManager)field.GetValue(screen)).avatars;
+            return GameDriver.Field<AvatarManager>(screen, "AvatarManager").avatars;
         }
 
         [Fact]
@@ -54,7 +58,7 @@ namespace Avatar_Showdown.Tests
                 Assert.Equal(PlayerIndex.One, game.Top<ProfileSignInScreen>().ControllingPlayer);
                 game.Until(() => game.Top<CreateOrFindSessionScreen>() != null);
                 game.Until(() => game.Top<LobbyScreen>() != null && game.Top<LobbyScreen>().ScreenState == ScreenState.Active);
-                NetworkSession session = Session(game);
+                NetworkSession session = game.Session;
                 Assert.Equal(NetworkSessionType.Local, session.SessionType);
                 Assert.Equal((int)PlayMode.Local, session.SessionProperties[0]);
                 Assert.Contains("to join  [White]", game.Text);
@@ -91,10 +95,7 @@ namespace Avatar_Showdown.Tests
         {
             using (GameDriver game = new GameDriver())
             {
-                NetworkSession session = ToLobby(game);
-                game.Press("2:a");
-                game.Until(() => session.AllGamers.Count == 2);
-                game.Frames(12);
+                NetworkSession session = ToLobbyWithTwo(game);
 
                 game.Press("a");
                 Assert.True(session.AllGamers[0].IsReady);
@@ -109,7 +110,7 @@ namespace Avatar_Showdown.Tests
                 Assert.Contains(Resources.ConfirmEndSession + "  [", game.Text);
                 game.Press("b");
                 game.Until(() => game.Top<MessageBoxScreen>() == null);
-                Assert.Same(session, Session(game));
+                Assert.Same(session, game.Session);
                 Assert.Equal(2, session.AllGamers.Count);
 
                 // Pad Two leaves the same way and says yes.
@@ -117,7 +118,7 @@ namespace Avatar_Showdown.Tests
                 Assert.NotNull(game.Top<MessageBoxScreen>());
                 game.Press("2:a");
                 game.Until(() => game.Top<MainMenuScreen>() != null && game.Top<LobbyScreen>() == null);
-                Assert.Null(Session(game));
+                Assert.Null(game.Session);
                 Assert.True(session.IsDisposed);
                 Assert.DoesNotContain(game.Game.Components, c => c is NetworkSessionComponent);
             }
@@ -128,10 +129,7 @@ namespace Avatar_Showdown.Tests
         {
             using (GameDriver game = new GameDriver())
             {
-                NetworkSession session = ToLobby(game);
-                game.Press("2:a");
-                game.Until(() => session.AllGamers.Count == 2);
-                game.Frames(12);
+                NetworkSession session = ToLobbyWithTwo(game);
                 game.Press("a");
                 GamePad.Feed("2:a");
                 game.Until(() => game.Top<OnlineMassageScreen>() != null && game.Top<OnlineMassageScreen>().ScreenState == ScreenState.Active);
@@ -173,7 +171,7 @@ namespace Avatar_Showdown.Tests
                 game.Press("2:down");
                 game.Press("2:a");
                 game.Until(() => game.Top<MainMenuScreen>() != null && game.Top<OnlineMassageScreen>() == null);
-                Assert.Null(Session(game));
+                Assert.Null(game.Session);
                 Assert.True(session.IsDisposed);
             }
         }
@@ -204,7 +202,7 @@ namespace Avatar_Showdown.Tests
                 game.Seconds(1);
                 Assert.Null(game.Top<SellScreen>());
                 Assert.Equal(ScreenState.Active, game.Top<MainMenuScreen>().ScreenState);
-                Assert.Null(Session(game));
+                Assert.Null(game.Session);
             }
         }
     }

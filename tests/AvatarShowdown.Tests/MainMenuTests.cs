@@ -14,17 +14,6 @@ namespace Avatar_Showdown.Tests
         static readonly string[] Entries = { "SINGLE PLAYER", "LOCAL MATCH", "PLAYER MATCH", "CALLEVO: UNSTOPPABLE",
             "TELL FRIENDS", "CREDITS", "CALLEVO", "UNLOCK GAME", "EXIT" };
 
-        static T Field<T>(object screen, string name)
-        {
-            for (Type type = screen.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (field != null)
-                    return (T)field.GetValue(screen);
-            }
-            throw new MissingFieldException(name);
-        }
-
         /// <summary>The menu entry drawn in a colour of its own rather than black.</summary>
         static string Highlighted(GameDriver game)
         {
@@ -81,7 +70,7 @@ namespace Avatar_Showdown.Tests
             using (GameDriver game = AtMainMenu())
             {
                 game.Press("y");
-                Assert.Same(Assets.tx_showdown_ad, Field<Texture2D>(game.Top<ImagePopupScreen>(), "texture"));
+                Assert.Same(Assets.tx_showdown_ad, GameDriver.Field<Texture2D>(game.Top<ImagePopupScreen>(), "texture"));
                 game.Press("b");
                 Assert.Null(game.Top<ImagePopupScreen>());
                 game.Until(() => MenuActive(game), 1);
@@ -98,18 +87,18 @@ namespace Avatar_Showdown.Tests
                 Assert.Same(advert, game.Screens.Last());
 
                 // A new sprite every 3 seconds: 1, 2, 3, then back to 1.
-                Assert.Equal(1, Field<int>(advert, "spriteIndex"));
+                Assert.Equal(1, GameDriver.Field<int>(advert, "spriteIndex"));
                 foreach (int index in new[] { 2, 3, 1 })
                 {
                     game.Seconds(3);
-                    Assert.Equal(index, Field<int>(advert, "spriteIndex"));
+                    Assert.Equal(index, GameDriver.Field<int>(advert, "spriteIndex"));
                 }
 
                 var popups = new[] { Tuple.Create("a", Assets.tx_ad_phone), Tuple.Create("x", Assets.tx_ad_gamertag), Tuple.Create("y", Assets.tx_ad_twitter) };
                 foreach (var popup in popups)
                 {
                     game.Press(popup.Item1);
-                    Assert.Same(popup.Item2, Field<Texture2D>(game.Screens.Last(), "texture"));
+                    Assert.Same(popup.Item2, GameDriver.Field<Texture2D>(game.Screens.Last(), "texture"));
                     game.Press("b");
                     Assert.Same(advert, game.Screens.Last());
                 }
@@ -221,7 +210,7 @@ namespace Avatar_Showdown.Tests
             using (GameDriver game = AtMainMenu(new Random(5)))
             {
                 MainMenuScreen menu = game.Top<MainMenuScreen>();
-                List<MenuEntry> entries = Field<List<MenuEntry>>(menu, "menuEntries");
+                List<MenuEntry> entries = GameDriver.Field<List<MenuEntry>>(menu, "menuEntries");
                 Color inverse = Tools.ColorInverse(Color.Yellow);
                 Func<bool> greatJob = () => game.Top<MessageBoxScreen>() != null;
 
@@ -229,7 +218,7 @@ namespace Avatar_Showdown.Tests
                 // of yellow, then left for the next one.
                 for (int i = 0; i < entries.Count - 1 && !greatJob(); i++)
                 {
-                    Assert.Equal(i, Field<int>(menu, "selectedEntry"));
+                    Assert.Equal(i, GameDriver.Field<int>(menu, "selectedEntry"));
                     while (entries[i].randomColor != inverse && !greatJob())
                         Press(game, "down", "up");
                     if (!greatJob())
@@ -237,7 +226,7 @@ namespace Avatar_Showdown.Tests
                 }
                 Assert.True(greatJob());
                 Assert.Contains("GREAT JOB!", game.Text);
-                int selected = Field<int>(menu, "selectedEntry");
+                int selected = GameDriver.Field<int>(menu, "selectedEntry");
                 Assert.All(entries.Where((e, i) => i != selected), e => Assert.Equal(inverse, e.randomColor));
 
                 // Still solved after the box closes, and no second box.

@@ -105,11 +105,6 @@ namespace Avatar_Showdown.Tests
             game.Press("a");
         }
 
-        static NetworkSession GameSession(GameDriver game)
-        {
-            return (NetworkSession)game.Game.Services.GetService(typeof(NetworkSession));
-        }
-
         [Fact]
         public void HostedMatchJoinedByAnotherConsoleExchangesRumbleUntilThePartnerLeaves()
         {
@@ -119,7 +114,7 @@ namespace Avatar_Showdown.Tests
                 Sts.LatencyMode = LatencyMode.High;
                 ChoosePlayerMatch(game, 0);
                 game.Until(() => game.Top<LobbyScreen>() != null && game.Text.Contains("partner  ["));
-                NetworkSession session = GameSession(game);
+                NetworkSession session = game.Session;
                 Assert.True(session.IsHost);
                 Assert.Equal(NetworkSessionType.PlayerMatch, session.SessionType);
                 Assert.Equal(TimeSpan.FromMilliseconds(200), session.SimulatedLatency);
@@ -160,7 +155,7 @@ namespace Avatar_Showdown.Tests
                 // The partner leaves: the match ends with the message over the main menu.
                 remote.Session.Dispose();
                 game.Until(() => game.Top<MainMenuScreen>() != null && game.Text.Contains("you have been disconnected"));
-                Assert.Null(GameSession(game));
+                Assert.Null(game.Session);
                 Assert.True(session.IsDisposed);
             }
         }
@@ -177,7 +172,7 @@ namespace Avatar_Showdown.Tests
                 Assert.Contains("REMOTE  [", game.Text);
                 game.Press("a");
                 Until(game, remote, () => game.Top<LobbyScreen>() != null && remote.Session.AllGamers.Count == 2);
-                NetworkSession session = GameSession(game);
+                NetworkSession session = game.Session;
                 Assert.False(session.IsHost);
                 Assert.Equal("Gamer1", remote.Session.AllGamers[1].Gamertag);
 
@@ -241,7 +236,7 @@ namespace Avatar_Showdown.Tests
                 game.Press("a");
                 game.Until(() => game.Top<NetworkErrorScreen>() != null && game.Text.Contains(Resources.ErrorSessionNotFound));
                 Assert.Null(game.Top<LobbyScreen>());
-                Assert.Null(GameSession(game));
+                Assert.Null(game.Session);
             }
         }
     }

@@ -25,11 +25,6 @@ namespace Avatar_Showdown.Tests
             return game.Top<OnlineMassageScreen>();
         }
 
-        static NetworkSession Session(GameDriver game)
-        {
-            return (NetworkSession)game.Game.Services.GetService(typeof(NetworkSession));
-        }
-
         /// <summary>Moves down a menu until the entry is highlighted (not black), then picks it.</summary>
         static void Choose(GameDriver game, string entry)
         {
@@ -40,14 +35,9 @@ namespace Avatar_Showdown.Tests
             game.Press("a");
         }
 
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
         static Avatar Star(OnlineMassageScreen match)
         {
-            return Field<AvatarManager>(match, "AvatarManager").avatars[0];
+            return GameDriver.Field<AvatarManager>(match, "AvatarManager").avatars[0];
         }
 
         [Fact]
@@ -57,8 +47,8 @@ namespace Avatar_Showdown.Tests
             {
                 OnlineMassageScreen match = ToSoloMatch(game, "a");
                 Assert.Equal(0, Sts.StarLevel);
-                Assert.Equal(NetworkSessionType.Local, Session(game).SessionType);
-                Assert.Equal(NetworkSessionState.Playing, Session(game).SessionState);
+                Assert.Equal(NetworkSessionType.Local, game.Session.SessionType);
+                Assert.Equal(NetworkSessionState.Playing, game.Session.SessionState);
                 Assert.Equal(514.3146f, Star(match).Position.X);
                 Assert.Contains(Resources.UnlockInGame + "  [", game.Text);
                 int printed = game.Output.Length;
@@ -81,7 +71,7 @@ namespace Avatar_Showdown.Tests
                 Choose(game, Resources.EndSession);
                 game.Until(() => game.Top<MainMenuScreen>() != null && game.Top<MainMenuScreen>().ScreenState == ScreenState.Active);
                 Assert.Null(game.Top<OnlineMassageScreen>());
-                Assert.Null(Session(game));
+                Assert.Null(game.Session);
             }
         }
 
@@ -91,7 +81,7 @@ namespace Avatar_Showdown.Tests
             using (GameDriver game = new GameDriver())
             {
                 ToSoloMatch(game, "a");
-                MasNetData data = (MasNetData)Session(game).LocalGamers[0].Tag;
+                MasNetData data = (MasNetData)game.Session.LocalGamers[0].Tag;
 
                 game.Press("ls 0 1");
                 double last = data.rumbleFactorLeft, step = double.MaxValue;
@@ -129,7 +119,7 @@ namespace Avatar_Showdown.Tests
             using (GameDriver game = new GameDriver())
             {
                 OnlineMassageScreen match = ToSoloMatch(game, "a");
-                Avatar avatar = Field<Avatar>(match, "avatar1");
+                Avatar avatar = GameDriver.Field<Avatar>(match, "avatar1");
                 Avatar probe = new Avatar((byte[])null);
 
                 string[] buttons = { "a", "b", "x", "y" };
@@ -139,7 +129,7 @@ namespace Avatar_Showdown.Tests
                     probe.SetExpression((ExpressionType)face);
                     Assert.Equal(probe.customExpression, avatar.customExpression);
                 }
-                Assert.Equal(3, ((MasNetData)Session(game).LocalGamers[0].Tag).faceState);
+                Assert.Equal(3, ((MasNetData)game.Session.LocalGamers[0].Tag).faceState);
 
                 game.Press("back");
                 Assert.DoesNotContain(Resources.Make + "  [", game.Text);
@@ -150,7 +140,7 @@ namespace Avatar_Showdown.Tests
                 game.Until(() => game.Top<PauseMenuScreen>() != null && game.Top<PauseMenuScreen>().ScreenState == ScreenState.Active);
                 Choose(game, Resources.ResumeGame);
                 game.Until(() => game.Top<PauseMenuScreen>() == null && match.ScreenState == ScreenState.Active);
-                Assert.Equal(NetworkSessionState.Playing, Session(game).SessionState);
+                Assert.Equal(NetworkSessionState.Playing, game.Session.SessionState);
             }
         }
 
@@ -160,7 +150,7 @@ namespace Avatar_Showdown.Tests
             using (GameDriver game = new GameDriver())
             {
                 OnlineMassageScreen match = ToSoloMatch(game, "a");
-                MasNetData data = (MasNetData)Session(game).LocalGamers[0].Tag;
+                MasNetData data = (MasNetData)game.Session.LocalGamers[0].Tag;
                 game.Press("ls 0 1 rs 0 1");
                 game.Until(() => game.Top<SellScreen>() != null);
                 game.Press("ls 0 0 rs 0 0");
