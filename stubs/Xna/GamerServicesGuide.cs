@@ -55,6 +55,7 @@ namespace Microsoft.Xna.Framework.GamerServices
             while (i < signedIn.Count && signedIn[i].PlayerIndex < profile.PlayerIndex)
                 i++;
             signedIn.Insert(i, profile);
+            Console.WriteLine("sign-in (pad {0}): {1} signed in", profile.PlayerIndex, profile.Gamertag);
         }
 
         public static void ShowMarketplace(PlayerIndex player)

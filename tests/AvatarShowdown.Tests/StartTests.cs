@@ -19,6 +19,7 @@ namespace Avatar_Showdown.Tests
 
                 Assert.Single(Gamer.SignedInGamers);
                 Assert.Equal("Gamer1", Gamer.SignedInGamers[0].Gamertag);
+                Assert.Contains("sign-in (pad One): Gamer1 signed in", game.Output);
                 Assert.Same(Gamer.SignedInGamers[0], GamerManager.GamerOne);
                 string[] lines = game.Text.Split('\n');
                 string[] entries = { "SINGLE PLAYER", "LOCAL MATCH", "PLAYER MATCH", "CALLEVO: UNSTOPPABLE",
