@@ -105,14 +105,7 @@ namespace CustomAvatarAnimation
         /// </summary>
         public void Update(TimeSpan elapsedAnimationTime, bool loop)
         {
-            TimeSpan time = currentTime + elapsedAnimationTime;
-            if (time >= length)
-            {
-                if (loop && length > TimeSpan.Zero)
-                    time = TimeSpan.FromTicks(time.Ticks % length.Ticks);
-                else
-                    time = length;
-            }
+            TimeSpan time = Microsoft.Xna.Framework.GamerServices.AvatarAnimation.Advance(currentTime + elapsedAnimationTime, length, loop);
             if (time < currentTime)
                 Rewind();
             currentTime = time;

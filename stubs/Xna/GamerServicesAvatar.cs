@@ -108,14 +108,22 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// </summary>
         public void Update(TimeSpan elapsedAnimationTime, bool loop)
         {
-            currentPosition += elapsedAnimationTime;
-            if (currentPosition >= length)
+            currentPosition = Advance(currentPosition + elapsedAnimationTime, length, loop);
+        }
+
+        /// <summary>
+        /// A clip time past the end, wrapped round when looping, else held at the end; the custom
+        /// animation player moves its clips the same way.
+        /// </summary>
+        internal static TimeSpan Advance(TimeSpan time, TimeSpan length, bool loop)
+        {
+            if (time >= length)
             {
                 if (loop && length > TimeSpan.Zero)
-                    currentPosition = TimeSpan.FromTicks(currentPosition.Ticks % length.Ticks);
-                else
-                    currentPosition = length;
+                    return TimeSpan.FromTicks(time.Ticks % length.Ticks);
+                return length;
             }
+            return time;
         }
     }
 
