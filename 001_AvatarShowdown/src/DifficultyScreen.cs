@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework.Net;
 
 namespace Avatar_Showdown
@@ -34,14 +35,17 @@ namespace Avatar_Showdown
         #region Handle Input
 
         /// <summary>
-        /// The entry's place is the star level: 0 for easy, 1 for hard. The solo session is then
-        /// created for the pad that chose.
+        /// The entry's place is the star level: 0 for easy, 1 for hard. The pad that chose signs in
+        /// first; the solo session is then created for it.
         /// </summary>
         void DifficultyMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             Sts.StarLevel = selectedEntry;
 
-            ScreenManager.AddScreen(new CreateOrFindSessionScreen(NetworkSessionType.Local, PlayMode.Solo), e.PlayerIndex);
+            ProfileSignInScreen signIn = new ProfileSignInScreen(NetworkSessionType.Local);
+            signIn.ProfileSignedIn += (object s, EventArgs a) =>
+                ScreenManager.AddScreen(new CreateOrFindSessionScreen(NetworkSessionType.Local, PlayMode.Solo), e.PlayerIndex);
+            ScreenManager.AddScreen(signIn, e.PlayerIndex);
         }
 
         #endregion

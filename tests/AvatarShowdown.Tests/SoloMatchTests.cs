@@ -76,6 +76,28 @@ namespace Avatar_Showdown.Tests
         }
 
         [Fact]
+        public void APadWithNoProfileSignsInFirstAndTheSoloMatchIsItsOwn()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                game.Frames(1);
+                game.ToMainMenu();
+                game.Press("2:a");
+                game.Until(() => game.Top<DifficultyScreen>() != null && game.Top<DifficultyScreen>().ScreenState == ScreenState.Active);
+                game.Press("2:a");
+                game.Until(() => game.Top<OnlineMassageScreen>() != null && game.Top<OnlineMassageScreen>().ScreenState == ScreenState.Active);
+                Assert.Contains("sign-in (pad Two): Gamer2 signed in", game.Output);
+                Assert.Equal("Gamer2", game.Session.LocalGamers[0].Gamertag);
+                Assert.Contains("'Gamer2' has joined the session.", game.Output);
+
+                int printed = game.Output.Length;
+                game.Press("2:ls 0 1");
+                Assert.Contains("pad Two rumble ", game.Output.Substring(printed));
+                Assert.DoesNotContain("pad One rumble ", game.Output.Substring(printed));
+            }
+        }
+
+        [Fact]
         public void MeterGrowsSlowerNearTheTopHoldsAtTheTrialCapFallsOnlyWithTheStickDownAndOpensToOneInTheFullGame()
         {
             using (GameDriver game = new GameDriver())
