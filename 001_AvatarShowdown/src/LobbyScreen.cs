@@ -113,18 +113,19 @@ namespace Avatar_Showdown
             if (TransitionPosition <= .3)
             {
                 PlayerIndex playerIndex;
+                // Select from any controller opens sign-in for that pad, once per press, but only
+                // when session property 0 is 1.
+                if (input.IsMenuSelect(null, out playerIndex))
+                {
+                    if (networkSession.SessionProperties[0] == 1)
+                    {
+                        checkForSignin(playerIndex);
+                    }
+                }
+
                 foreach (LocalNetworkGamer gamer in networkSession.LocalGamers)
                 {
                     PlayerIndex controllingPlayer = gamer.SignedInGamer.PlayerIndex;
-                    // Select from any controller opens sign-in for that pad, but only when session
-                    // property 0 is 1.
-                    if (input.IsMenuSelect(null, out playerIndex))
-                    {
-                        if (networkSession.SessionProperties[0] == 1)
-                        {
-                            checkForSignin(playerIndex);
-                        }
-                    }
 
                     if (input.IsMenuSelect(controllingPlayer, out playerIndex))
                     {

@@ -97,7 +97,11 @@ namespace Avatar_Showdown.Tests
             {
                 NetworkSession session = ToLobbyWithTwo(game);
 
-                game.Press("a");
+                // One press opens one sign-in check, however many gamers are in the lobby.
+                GamePad.Feed("a");
+                game.Until(() => game.Top<ProfileSignInScreen>() != null);
+                Assert.Single(game.Screens.OfType<ProfileSignInScreen>());
+                game.Frames(12);
                 Assert.True(session.AllGamers[0].IsReady);
                 Assert.False(session.AllGamers[1].IsReady);
                 game.Press("b");

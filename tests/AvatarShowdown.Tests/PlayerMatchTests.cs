@@ -237,6 +237,20 @@ namespace Avatar_Showdown.Tests
                 game.Until(() => game.Top<NetworkErrorScreen>() != null && game.Text.Contains(Resources.ErrorSessionNotFound));
                 Assert.Null(game.Top<LobbyScreen>());
                 Assert.Null(game.Session);
+
+                // A host that leaves while the lobby is shown sends the game back to the main menu.
+                game.Press("a");
+                game.Press("b");
+                remote = new RemoteConsole();
+                remote.Create();
+                game.Until(() => game.Top<CreateOrFindSessionScreen>().ScreenState == ScreenState.Active);
+                game.Press("a");
+                game.Until(() => game.Top<JoinSessionScreen>() != null && game.Top<JoinSessionScreen>().ScreenState == ScreenState.Active);
+                game.Press("a");
+                Until(game, remote, () => game.Top<LobbyScreen>() != null && remote.Session.AllGamers.Count == 2);
+                remote.Session.Dispose();
+                game.Until(() => game.Top<MainMenuScreen>() != null && game.Text.Contains("you have been disconnected"));
+                Assert.Null(game.Session);
             }
         }
     }
