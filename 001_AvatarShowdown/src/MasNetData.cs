@@ -16,6 +16,7 @@ namespace Avatar_Showdown
         public byte[] AvatarDescription;
         public bool hasInitialized;
         public bool hasLoaded;
+        public bool hasWrittenDescription;
         public byte faceState;
         public double rumbleFactorLeft;
         public double rumbleFactorRight;

@@ -52,7 +52,6 @@ namespace Avatar_Showdown
         bool doNothing = true;
         bool allplayersJoined;
         bool endedSession;
-        bool hasWrittenDescription;
 
         float seperation = 300f;
 
@@ -237,13 +236,13 @@ namespace Avatar_Showdown
 
                 packetWriter.Write(netData.hasInitialized);
 
-                if (!hasWrittenDescription)
+                if (!netData.hasWrittenDescription)
                 {
-                    // The description is written once per screen, not once per gamer, so with two
-                    // local gamers only the first writes it. The reader skips it once it has a
-                    // copy, so the field order here must match ReadGamer exactly.
+                    // The description is written once per gamer, in its first packet. The reader
+                    // skips it once it has a copy, so the field order here must match ReadGamer
+                    // exactly.
                     packetWriter.Write(netData.AvatarDescription);
-                    hasWrittenDescription = true;
+                    netData.hasWrittenDescription = true;
                 }
                 packetWriter.Write(netData.GamerIndex);
                 packetWriter.Write(netData.rumbleFactorLeft);
@@ -285,7 +284,7 @@ namespace Avatar_Showdown
                     if (netData.AvatarDescription == null)
                     {
                         // The description is only read while the local copy is null, which mirrors
-                        // the writer sending it once per screen. If that pairing is broken, every
+                        // the writer sending it once per gamer. If that pairing is broken, every
                         // field after it is read from the wrong offset.
                         netData.AvatarDescription = packetReader.ReadBytes(1021);
                     }
@@ -735,7 +734,7 @@ namespace Avatar_Showdown
                             break;
                         }
 
-                        if (input.IsNewButtonPress(Buttons.Back, ControllingPlayer, out input.JunkPI))
+                        if (input.IsNewButtonPress(Buttons.Back, gamer.SignedInGamer.PlayerIndex, out input.JunkPI))
                         {
 
                             showHud = !showHud;
@@ -971,8 +970,9 @@ namespace Avatar_Showdown
             // The full texture is cropped from the top by (1 − value) of its height and drawn
             // lower by the same amount, so the meter fills from the bottom up.
             Rectangle r2 = new Rectangle(0, (int)(r.Height * (1.0f - value1)), r.Width, r.Height);
+            r2.Height -= r2.Y;
             r.Y += r2.Y;
-            spriteBatch.Draw(Assets.tx_meter_l_full, r, r2, Color.White);
+            spriteBatch.Draw(Assets.tx_meter_l_full, new Rectangle(r.X, r.Y, r.Width, r2.Height), r2, Color.White);
 
 
             //draw the other side
@@ -982,8 +982,9 @@ namespace Avatar_Showdown
             spriteBatch.Draw(Assets.tx_meter_r_empty, r, Color.White);
 
             r2 = new Rectangle(0, (int)(r.Height * (1.0f - value2)), r.Width, r.Height);
+            r2.Height -= r2.Y;
             r.Y += r2.Y;
-            spriteBatch.Draw(Assets.tx_meter_r_full, r, r2, Color.White);
+            spriteBatch.Draw(Assets.tx_meter_r_full, new Rectangle(r.X, r.Y, r.Width, r2.Height), r2, Color.White);
 
         }
 

@@ -53,7 +53,6 @@ namespace Avatar_Showdown
         bool hasDoneFirstRead;
         bool allplayersJoined;
         bool endedSession;
-        bool hasWrittenDescription;
 
         #region Constructors
         /// <summary>
@@ -204,14 +203,14 @@ namespace Avatar_Showdown
                 // write all the data for how to draw an avatar.
                 packetWriter.Write(myNetData.hasInitialized);
 
-                // The description is written once per screen, not once per gamer, and the read
-                // side skips it after the first packet. The field order from here on must match
+                // The description is written once per gamer, and the read side skips it after that
+                // gamer's first packet. The field order from here on must match
                 // ReadGamer exactly: initialized flag, optional description, index, left rumble,
                 // right rumble, face state, loaded flag.
-                if (!hasWrittenDescription)
+                if (!myNetData.hasWrittenDescription)
                 {
                     packetWriter.Write(myNetData.AvatarDescription);
-                    hasWrittenDescription = true;
+                    myNetData.hasWrittenDescription = true;
                 }
 
                 // maybe there's a better way to give an id out, but the absolute index in the list 
@@ -732,7 +731,7 @@ namespace Avatar_Showdown
                         break;
                     }
 
-                    if (input.IsNewButtonPress(Buttons.RightStick, ControllingPlayer, out input.JunkPI))
+                    if (input.IsNewButtonPress(Buttons.RightStick, localGamer.SignedInGamer.PlayerIndex, out input.JunkPI))
                     {
                         showHud = !showHud;
                     }
@@ -929,10 +928,11 @@ namespace Avatar_Showdown
             // The crop starts at (1 - value) of the height, so the full texture is shown from the
             // bottom up. For a 200-pixel meter at 0.61, the top 78 pixels are cut off.
             Rectangle cropBounds = new Rectangle(0, (int)((bounds.Height) * (1 - value1)), bounds.Width, bounds.Height);
+            cropBounds.Height -= cropBounds.Y;
 
             bounds.Y += cropBounds.Y;
 
-            spriteBatch.Draw(Assets.tx_meter_l_full, bounds, cropBounds, Color.White);
+            spriteBatch.Draw(Assets.tx_meter_l_full, new Rectangle(bounds.X, bounds.Y, bounds.Width, cropBounds.Height), cropBounds, Color.White);
 
             // The right meter is drawn 260 pixels to the right of the left one at the same
             // baseline.
@@ -942,10 +942,11 @@ namespace Avatar_Showdown
             spriteBatch.Draw(Assets.tx_meter_r_empty, bounds, Color.White);
 
             cropBounds = new Rectangle(0, (int)((bounds.Height) * (1 - value2)), bounds.Width, bounds.Height);
+            cropBounds.Height -= cropBounds.Y;
 
             bounds.Y += cropBounds.Y;
 
-            spriteBatch.Draw(Assets.tx_meter_r_full, bounds, cropBounds, Color.White);
+            spriteBatch.Draw(Assets.tx_meter_r_full, new Rectangle(bounds.X, bounds.Y, bounds.Width, cropBounds.Height), cropBounds, Color.White);
         }
 
         private string getLabel(float left, float right)
