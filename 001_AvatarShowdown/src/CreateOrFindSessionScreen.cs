@@ -99,12 +99,11 @@ namespace Avatar_Showdown
         private void CreateSessionMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             // Any exception from gamer checks or starting the create shows the error screen
-            // instead of a busy screen. ControllingPlayer.Value throws when no controlling player
-            // is set, and that is caught here too.
+            // instead of a busy screen.
             try
             {
                 // Make sure the right gamers are signed in.
-                NetworkSessionComponent.ChooseGamers(sessionType, playMode, ControllingPlayer.Value);
+                NetworkSessionComponent.ChooseGamers(sessionType, playMode, e.PlayerIndex);
 
                 // Add ourselves to the session.
                 List<SignedInGamer> gamersToAdd = new List<SignedInGamer>();

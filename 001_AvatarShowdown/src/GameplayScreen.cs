@@ -119,7 +119,8 @@ namespace Avatar_Showdown
                 showdown.UnloadContent();
             }
 
-            backgroundTexture.Dispose();
+            // The background is the shared Assets.tx_space, so it is let go, not disposed.
+            backgroundTexture = null;
         }
 
         #endregion

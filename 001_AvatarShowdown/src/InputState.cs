@@ -58,15 +58,20 @@ namespace Avatar_Showdown
                 CurrentKeyboardStates[i] = Keyboard.GetState((PlayerIndex)i);
                 GamePadCapabilities cap=GamePad.GetCapabilities((PlayerIndex)i);
 
-                // Only these pad types are read. For any other type the slot keeps the state
-                // copied into Last above, so Current equals Last and no new press registers from
-                // it.
+                // Only these pad types, and an unplugged pad, are read. For any other type the
+                // slot keeps the state copied into Last above, so Current equals Last and no new
+                // press registers from it.
                 switch (cap.GamePadType) 
                 {
                     case GamePadType.GamePad:
                     case GamePadType.ArcadeStick:
                     case GamePadType.BigButtonPad:
                         CurrentGamePadStates[i] = GamePad.GetState((PlayerIndex)i);
+                        break;
+                    default:
+                        // An unplugged pad reads as disconnected with nothing held.
+                        if (!cap.IsConnected)
+                            CurrentGamePadStates[i] = GamePad.GetState((PlayerIndex)i);
                         break;
                 }
 

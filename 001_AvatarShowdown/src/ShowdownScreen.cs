@@ -102,7 +102,8 @@ namespace Avatar_Showdown
 
             if (showdown != null) { showdown.UnloadContent(); }
 
-            backgroundTexture.Dispose();
+            // The background is the shared Assets.tx_space, so it is let go, not disposed.
+            backgroundTexture = null;
         }
 
         /// <summary>
@@ -221,14 +222,14 @@ namespace Avatar_Showdown
                                 // Create showdown.
                                 if (showdown == null)
                                 {
-                                    // sig1 is filled on the first visit and sig2 on a later one,
+                                    // sig1 is filled on the first visit and sig2 by another gamer,
                                     // which may fall in a later frame; once both are set the
                                     // showdown is built and never rebuilt.
                                     if (sig1 == null)
                                     {
                                         sig1 = gamer.SignedInGamer;
                                     }
-                                    else if (sig2 == null)
+                                    else if (sig2 == null && gamer.SignedInGamer != sig1)
                                     {
                                         sig2 = gamer.SignedInGamer;
                                     }
@@ -258,12 +259,14 @@ namespace Avatar_Showdown
                                 // Packets sent by local gamers are skipped.
                                 if (!sender.IsLocal)
                                 {
-                                    OnlinePlayer tag = gamer.Tag as OnlinePlayer;
+                                    // The data is the sender's, kept in its own tag.
+                                    OnlinePlayer tag = sender.Tag as OnlinePlayer ?? new OnlinePlayer();
+                                    sender.Tag = tag;
                                     tag.HasInitialized = packetReader.ReadBoolean();
                                     // The bytes carry no length prefix, so the count comes from
                                     // the local description; both ends must use descriptions of
                                     // the same length.
-                                    tag.AvatarDescription = packetReader.ReadBytes(tag.AvatarDescription.Length);
+                                    tag.AvatarDescription = packetReader.ReadBytes(gamer.SignedInGamer.Avatar.Description.Length);
                                 }
                             }
                         }

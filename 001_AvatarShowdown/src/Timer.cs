@@ -62,10 +62,10 @@ namespace Avatar_Showdown {
 				Timer timer = Timers[i];
 				timer.timeRemaining = (timer.timeRemaining - gameTime.ElapsedGameTime.TotalSeconds);
 				if ((timer.timeRemaining <= 0)) {
-					timer.Fire();
-					// Reloads the interval so the timer repeats. Overshoot is dropped: remaining
-					// -0.2 with interval 1 goes back to 1.
+					// Reloads the interval so the timer repeats, before Fire so that a handler's
+					// Stop holds. Overshoot is dropped: remaining -0.2 with interval 1 goes back to 1.
 					timer.timeRemaining = timer.interval;
+					timer.Fire();
 				}
 			}
 		}

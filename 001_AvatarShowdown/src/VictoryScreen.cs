@@ -135,6 +135,7 @@ namespace Avatar_Showdown
             base.UnloadContent();
 
             avatarManager.UnloadContent();
+            networkSession.SessionEnded -= networkSession_SessionEnded;
         }
 
         #endregion

@@ -136,6 +136,9 @@ namespace Microsoft.Xna.Framework.Input
         }
 
         public GamePadType GamePadType { get { return gamePadType; } }
+
+        // The four pads are always plugged in.
+        public bool IsConnected { get { return true; } }
     }
 
     public static class GamePad
