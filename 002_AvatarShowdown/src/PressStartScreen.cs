@@ -57,6 +57,8 @@ namespace Avatar_Showdown
 
             if (soundInstance == null || soundInstance.State != SoundState.Playing)
             {
+                if (soundInstance != null)
+                    soundInstance.Dispose();
                 soundInstance = Assets.sfx_announce.CreateInstance();
                 soundInstance.Play();
             }

@@ -92,5 +92,10 @@ namespace Microsoft.Xna.Framework.Audio
         {
             playing = false;
         }
+
+        public void Dispose()
+        {
+            playing = false;
+        }
     }
 }
