@@ -147,7 +147,7 @@ namespace Avatar_Showdown
             profileSignInScreen.ProfileSignedIn += (s, a) =>
             {
                 // The lambda keeps the pad that pressed select and looks up its profile only after
-                // the sign-in screen reports success; a null result adds nobody.
+                // the sign-in screen reports success; a null result, or a full session, adds nobody.
                 SignedInGamer signedinGamer = Functions.GetSignedInGamer(playerIndex);
 
                 if (signedinGamer != null)
@@ -162,7 +162,7 @@ namespace Avatar_Showdown
                             alreadyAdded = true;
                         }
                     }
-                    if (alreadyAdded == false)
+                    if (alreadyAdded == false && networkSession.AllGamers.Count < networkSession.MaxGamers)
                     {
                         networkSession.AddLocalGamer(signedinGamer);
                     }

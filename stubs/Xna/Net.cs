@@ -114,6 +114,8 @@ namespace Microsoft.Xna.Framework.Net
 
         public bool IsHost { get { return shared.HostConsole == this; } }
 
+        public int MaxGamers { get { return shared.MaxGamers; } }
+
         public bool IsEveryoneReady
         {
             get
