@@ -144,7 +144,8 @@ namespace Avatar_Showdown
             // endedSession is set first so that Update's session check does not call quitGame a
             // second time.
             endedSession = true;
-            NetworkSessionComponent.EndSessionImmediately(ScreenManager);
+            // Assets.ScreenManager, as the screen may not have been added yet.
+            NetworkSessionComponent.EndSessionImmediately(Assets.ScreenManager);
             // Both level counters return to 1 whenever a match is left through this handler.
             Sts.CurrentLevel = 1;
             Sts.LowestLevel = 1;

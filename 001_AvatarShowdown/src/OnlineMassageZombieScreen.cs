@@ -124,7 +124,8 @@ namespace Avatar_Showdown
             endedSession = true; 
             
             // quit scrren
-            NetworkSessionComponent.EndSessionImmediately(ScreenManager);
+            // Assets.ScreenManager, as the screen may not have been added yet.
+            NetworkSessionComponent.EndSessionImmediately(Assets.ScreenManager);
 
             Sts.CurrentLevel = 1;
             Sts.LowestLevel = 1;

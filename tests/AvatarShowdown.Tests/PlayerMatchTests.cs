@@ -252,6 +252,23 @@ namespace Avatar_Showdown.Tests
                 game.Until(() => game.Top<MainMenuScreen>() != null && game.Text.Contains("you have been disconnected"));
                 Assert.Null(game.Session);
             }
+
+            using (GameDriver game = FullGame())
+            {
+                // A partner who leaves while the match loads sends the host back to the main menu.
+                RemoteConsole remote = new RemoteConsole();
+                ChoosePlayerMatch(game, 0);
+                game.Until(() => game.Top<LobbyScreen>() != null && game.Top<LobbyScreen>().ScreenState == ScreenState.Active);
+                using (AvailableNetworkSessionCollection found = remote.Find())
+                    remote.Session = NetworkSession.Join(found[0]);
+                Until(game, remote, () => game.Session.AllGamers.Count == 2 && game.Top<LobbyScreen>().ScreenState == ScreenState.Active);
+                remote.Session.LocalGamers[0].IsReady = true;
+                GamePad.Feed("a");
+                Until(game, remote, () => game.Top<LoadingScreen>() != null);
+                remote.Session.Dispose();
+                game.Until(() => game.Top<MainMenuScreen>() != null && game.Text.Contains("you have been disconnected"));
+                Assert.Null(game.Top<OnlineMassageScreen>());
+            }
         }
     }
 }
