@@ -26,12 +26,16 @@ namespace Avatar_Showdown
         {
             this.sessionType = sessionType;
             this.playMode = playMode;
-            // Only a solo match keeps the zombie flags; local and Live play always start with both
-            // cleared.
+            // Only a solo match keeps the zombie flags, and always has its star-and-bed scene; local
+            // and Live play always start with both cleared.
             if (playMode != PlayMode.Solo)
             {
                 Sts.zombieMode = false;
                 Sts.reallyZombieMode = false;
+            }
+            else
+            {
+                Sts.zombieMode = true;
             }
             // Create our menu entries.
             createSessionMenuEntry = new MenuEntry(Resources.CreateSession);

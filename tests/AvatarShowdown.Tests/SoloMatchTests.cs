@@ -208,9 +208,10 @@ namespace Avatar_Showdown.Tests
                 Assert.True(Sts.zombieMode);
                 Assert.Equal(new Vector3(501.0011f, -117.34883f, 1.783204f), Star(match).Position);
 
-                foreach (PlayMode mode in new[] { PlayMode.Solo, PlayMode.Local, PlayMode.Live })
+                // Solo after another mode gets its scene back.
+                foreach (PlayMode mode in new[] { PlayMode.Solo, PlayMode.Local, PlayMode.Live, PlayMode.Solo })
                 {
-                    Sts.zombieMode = Sts.reallyZombieMode = true;
+                    Sts.reallyZombieMode = true;
                     new CreateOrFindSessionScreen(NetworkSessionType.Local, mode);
                     Assert.Equal(mode == PlayMode.Solo, Sts.zombieMode);
                     Assert.Equal(mode == PlayMode.Solo, Sts.reallyZombieMode);
