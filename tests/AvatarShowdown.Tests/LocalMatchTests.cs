@@ -103,12 +103,12 @@ namespace Avatar_Showdown.Tests
                 Assert.Single(game.Screens.OfType<ProfileSignInScreen>());
                 game.Frames(12);
                 Assert.True(session.AllGamers[0].IsReady);
+                Assert.False(session.AllGamers[1].IsReady);
 
                 // A third pad finds the lobby full.
                 game.Press("3:a");
                 game.Frames(12);
                 Assert.Equal(2, session.AllGamers.Count);
-                Assert.False(session.AllGamers[1].IsReady);
                 game.Press("b");
                 Assert.False(session.AllGamers[0].IsReady);
                 Assert.Null(game.Top<MessageBoxScreen>());
