@@ -103,9 +103,7 @@ namespace Avatar_Showdown
                 }
 
             }
-            // Both slots are cleared after the loop, so the Tag values picked up above are thrown
-            // away. nD1 and nD2 are only filled later by WriteGamer and ReadGamer, according to
-            // GamerIndex.
+            // nD1 and nD2 are filled later by WriteGamer and ReadGamer, according to GamerIndex.
             nD1 = nD2 = null;
 
 
@@ -117,7 +115,7 @@ namespace Avatar_Showdown
 
             avatar1 = avatar2 = null;
 
-            playMode = (PlayMode)networkSession.SessionProperties[0];
+            playMode = (PlayMode)networkSession.SessionProperties[(int)SessionProperties.PlayMode];
 
             // Only Live play waits for a packet from a remote gamer before avatars are built. Solo
             // and Local play have no remote data to wait for.
@@ -345,10 +343,10 @@ namespace Avatar_Showdown
 
                         avatar1.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X - 1.5f, 0f, 0f);
                         avatar1.Velocity = new Vector3(0f, 0f, 0f);
-                        avatar1.Rotation = new Vector3(0f, (float)(Math.PI * 0.5f), 0f);
-                        // In zombie mode avatar 1 has its head turned 2π/5, which is 72 degrees,
+                        avatar1.Rotation = new Vector3(0f, MathHelper.PiOver2, 0f);
+                        // In zombie mode avatar 1 has its head turned 2π/5
                         // and plays the bed animation instead of the chair animation.
-                        if (Sts.zombieMode) avatar1.RotateHead((float)(Math.PI * 2f / 5f));
+                        if (Sts.zombieMode) avatar1.RotateHead(MathHelper.TwoPi / 5f);
 
                         if (netData.faceState != netData.lastFaceState)
                         {
@@ -371,7 +369,7 @@ namespace Avatar_Showdown
                         avatar2 = new Avatar(netData.AvatarDescription);
                         avatar2.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X + 1.5f, 0f, 0f);
                         avatar2.Velocity = new Vector3(0f, 0f, 0f);
-                        avatar2.Rotation = new Vector3(0f, (float)(Math.PI * -0.5f), 0f);
+                        avatar2.Rotation = new Vector3(0f, -MathHelper.PiOver2, 0f);
 
                         if (netData.faceState != netData.lastFaceState)
                         {
@@ -383,8 +381,6 @@ namespace Avatar_Showdown
                         AvatarManager.AddAvatar(avatar2);
                         avatar2.PlayAnimation(AnimationType.Chair);
 
-                        // avatarsFound turns true only when the second avatar exists, so in Solo
-                        // play it stays false and timeSinceAvatarsFound never advances.
                         avatarsFound = true;
 
 
@@ -468,7 +464,7 @@ namespace Avatar_Showdown
 
                 // A solo match freezes while another screen, such as the pause or sell screen, is
                 // active. Networked modes keep updating because the remote side keeps sending.
-                if (!IsActive && networkSession.SessionProperties[0] == (int)PlayMode.Solo) return;
+                if (!IsActive && networkSession.SessionProperties[(int)SessionProperties.PlayMode] == (int)PlayMode.Solo) return;
 
 
                 if (avatarsFound)
@@ -585,9 +581,9 @@ namespace Avatar_Showdown
                     Vector3 center = new Vector3(Sts.ScreenBoundsSafe.Center.X, -80, 0f);
 
                     float gap = seperation - 40f;
-                    // This is π/14, a tilt of about 12.9 degrees. Each side uses the opposite sign
+                    // Each side uses the opposite sign
                     // so the two avatars turn toward each other.
-                    float rot = (float)(Math.PI * 0.07142857142857142857142857142857);
+                    float rot = MathHelper.Pi / 14f;
 
                     if (avatar1 != null)
                     {
@@ -619,7 +615,7 @@ namespace Avatar_Showdown
                                     avatar1.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X + 30.0416f, -250.16f, 70f) + offset1;
                                 }
 
-                                avatar1.Rotation = new Vector3(0f, (float)(Math.PI * -0.5f), 0f);
+                                avatar1.Rotation = new Vector3(0f, -MathHelper.PiOver2, 0f);
 
                                 if (starLevel == 0)
                                 {
@@ -637,13 +633,13 @@ namespace Avatar_Showdown
                             else
                             {
                                 avatar1.Position = center + offset1;
-                                avatar1.Rotation = new Vector3(-(float)(Math.PI * 0.06250f), 0, 0);
+                                avatar1.Rotation = new Vector3(-MathHelper.Pi / 16f, 0, 0);
                             }
                         }
                         else
                         {
                             avatar1.Position = center - Vector3.UnitX * gap + offset1;
-                            avatar1.Rotation = new Vector3(-(float)(Math.PI * 0.06250f), rot, 0);
+                            avatar1.Rotation = new Vector3(-MathHelper.Pi / 16f, rot, 0);
                         }
                     }
                     if (avatar2 != null)
@@ -652,7 +648,7 @@ namespace Avatar_Showdown
                         // separation of 300 that is 250 against 260.
                         gap -= 10;
                         avatar2.Position = center + Vector3.UnitX * gap + offset2;
-                        avatar2.Rotation = new Vector3(-(float)(Math.PI * 0.06250f), -rot, 0);
+                        avatar2.Rotation = new Vector3(-MathHelper.Pi / 16f, -rot, 0);
                     }
 
 
@@ -700,8 +696,7 @@ namespace Avatar_Showdown
         private Vector3 setOffset(double left, double right)
         {
 
-            // The shake scales with the average rumble. With left at 1 and right at 0 the scale is
-            // 10 × 0.5 = 5 times a random vector, and with both at 0 there is no shake.
+            // The shake scales with the average rumble.
             return Tools.GetRandomVector3() * 10.0f * (float)(left + right) / 2.0f;
 
         }
@@ -723,11 +718,11 @@ namespace Avatar_Showdown
                         GamePadState gamePadState = input.CurrentGamePadStates[(int)gamer.SignedInGamer.PlayerIndex];
                         // True on the frame a pad drops from connected to disconnected, which
                         // opens the pause menu as if pause had been pressed.
-                        bool wasConnected = !gamePadState.IsConnected && input.GamePadWasConnected[(int)gamer.SignedInGamer.PlayerIndex];
+                        bool gamePadDisconnected = !gamePadState.IsConnected && input.GamePadWasConnected[(int)gamer.SignedInGamer.PlayerIndex];
 
 
 
-                        if (input.IsPauseGame(gamer.SignedInGamer.PlayerIndex) || wasConnected)
+                        if (input.IsPauseGame(gamer.SignedInGamer.PlayerIndex) || gamePadDisconnected)
                         {
                             ScreenManager.AddScreen(new PauseMenuScreen(networkSession), gamer.SignedInGamer.PlayerIndex);
                             // Only one pause menu opens per frame, even when two local gamers
@@ -742,8 +737,7 @@ namespace Avatar_Showdown
 
                         }
 
-                        // The stick always reads from the first player's pad, once per local
-                        // gamer, so with two local gamers the movement is added twice per frame. Y
+                        // The stick reads from the first player's pad. Y
                         // is flipped so that up on the stick means up on the screen.
                         Vector2 rightStickValue = input.CurrentGamePadStates[(int)firstPlayerIndex].ThumbSticks.Right;
                         rightStickValue.Y = rightStickValue.Y * -1.0f;
@@ -822,7 +816,6 @@ namespace Avatar_Showdown
 
                 if (Sts.zombieMode)
                 {
-                    // Only the second position takes effect because it overwrites the first.
                     pos = new Vector2(541.5021f, 380.1338f);
                     pos = new Vector2(601.9967f, 423.4464f);
 
@@ -926,7 +919,7 @@ namespace Avatar_Showdown
 
 
 
-                Vector2 pos2 = new Vector2(Sts.ScreenBoundsSafe.Center.X - (int)Assets.tx_faceButtons.Width / 2, Sts.ScreenBoundsSafe.Bottom - Assets.tx_faceButtons.Height);
+                Vector2 pos2 = new Vector2(Sts.ScreenBoundsSafe.Center.X - Assets.tx_faceButtons.Width / 2, Sts.ScreenBoundsSafe.Bottom - Assets.tx_faceButtons.Height);
 
                 spriteBatch.Draw(Assets.tx_faceButtons, pos2, Color.White);
 

@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
-using Sp = Microsoft.Xna.Framework.GamerServices.SignedInGamer;
 using Gc = Microsoft.Xna.Framework.GamerServices.Guide;
 #endregion
 
@@ -76,12 +75,12 @@ namespace Avatar_Showdown
                 if (k == 0)
                 {
                     firstPlayerIndex = gamer.SignedInGamer.PlayerIndex;
-                    nD1 = ((Gamer)gamer).Tag as MasNetData;
+                    nD1 = gamer.Tag as MasNetData;
                 }
                 else if (k == 1)
                 {
                     secondPlayerIndex = gamer.SignedInGamer.PlayerIndex;
-                    nD2 = ((Gamer)gamer).Tag as MasNetData;
+                    nD2 = gamer.Tag as MasNetData;
                 }
                 k++;
                 if(gamer.IsHost)
@@ -95,14 +94,13 @@ namespace Avatar_Showdown
                 zombieSprite = new Sprite(Assets.tx_zombie, 5, 4, 12, 18, 0, 17, false);
             }
           
-            // The gamer tags read in the loop above are discarded here; nD1 and nD2 are filled
-            // later by WriteGamer and ReadGamer once each gamer's GamerIndex is known, so neither
-            // is usable until a packet has been written or read.
+            // nD1 and nD2 are filled later by WriteGamer and ReadGamer once each gamer's
+            // GamerIndex is known.
             nD1 = nD2 = null;
             AvatarManager = new AvatarManager();
             avatar1 = avatar2 = null;
 
-            playMode = (PlayMode)networkSession.SessionProperties[0].Value;
+            playMode = (PlayMode)networkSession.SessionProperties[(int)SessionProperties.PlayMode].Value;
 
             if (playMode == PlayMode.Live)
             {
@@ -173,7 +171,7 @@ namespace Avatar_Showdown
 
         protected override void HandleGamerInput(LocalNetworkGamer gamer, InputState input)
         {
-            MasNetData myNetData = ((Gamer)gamer).Tag as MasNetData;
+            MasNetData myNetData = gamer.Tag as MasNetData;
 
             if (myNetData != null)
             {
@@ -184,7 +182,7 @@ namespace Avatar_Showdown
         // read and write network data... 
         protected override void WriteGamer(LocalNetworkGamer gamer, GameTime gameTime)
         {
-            MasNetData myNetData = ((Gamer)gamer).Tag as MasNetData;
+            MasNetData myNetData = gamer.Tag as MasNetData;
 
             if (myNetData != null)
             {
@@ -248,7 +246,7 @@ namespace Avatar_Showdown
 
         protected override void ReadGamer(NetworkGamer sender)
         {
-            MasNetData netData = ((Gamer)sender).Tag as MasNetData;
+            MasNetData netData = sender.Tag as MasNetData;
 
             if (netData != null)
             {
@@ -308,7 +306,7 @@ namespace Avatar_Showdown
 
         protected override void DrawGamer(NetworkGamer gamer)
         {
-            MasNetData netData = ((Gamer)gamer).Tag as MasNetData;
+            MasNetData netData = gamer.Tag as MasNetData;
 
             DrawMasNetData(netData);
         }
@@ -326,7 +324,7 @@ namespace Avatar_Showdown
                     if (avatar1 == null && netData.GamerIndex == 0)
                     {
                         avatar1 = new Avatar(netData.AvatarDescription);
-                        avatar1.Position = new Vector3((float)Sts.ScreenBoundsSafe.Center.X - 1.5f, 0, 0);
+                        avatar1.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X - 1.5f, 0, 0);
                         avatar1.Velocity = new Vector3(0, 0, 0);
 
                         avatar1.Rotation = new Vector3(0, MathHelper.PiOver2, 0);
@@ -334,7 +332,7 @@ namespace Avatar_Showdown
                         {
                             // The zombie head turn is applied only to avatar1, since the zombie
                             // scene is solo only.
-                            avatar1.RotateHead(1.2566371f);
+                            avatar1.RotateHead(MathHelper.TwoPi / 5f);
                         }
 
                         if (netData.faceState != netData.lastFaceState)
@@ -357,7 +355,7 @@ namespace Avatar_Showdown
                     else if (avatar2 == null && netData.GamerIndex == 1)
                     {
                         avatar2 = new Avatar(netData.AvatarDescription);
-                        avatar2.Position = new Vector3((float)Sts.ScreenBoundsSafe.Center.X + 1.5f, 0, 0);
+                        avatar2.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X + 1.5f, 0, 0);
                         avatar2.Velocity = new Vector3(0, 0, 0);
                         avatar2.Rotation = new Vector3(0, -MathHelper.PiOver2, 0);
 
@@ -370,8 +368,6 @@ namespace Avatar_Showdown
 
                         AvatarManager.AddAvatar(avatar2);
                         avatar2.PlayAnimation(AnimationType.Chair);
-                        // avatarsFound is set only when the second avatar appears, so in solo play
-                        // it stays false and timeSinceAvatarsFound never advances.
                         avatarsFound = true;
                     }
 
@@ -456,7 +452,7 @@ namespace Avatar_Showdown
 
                 foreach (NetworkGamer gamer in networkSession.AllGamers)
                 {
-                    MasNetData masData = ((Gamer)gamer).Tag as MasNetData;
+                    MasNetData masData = gamer.Tag as MasNetData;
 
                     if (masData != null)
                     {
@@ -513,10 +509,10 @@ namespace Avatar_Showdown
                     // avatars must be in scene before this section.
 
                     bool rumbleReal = (networkSession.SessionState == NetworkSessionState.Playing);
-                    Vector3 camE, camW;
+                    Vector3 offset1, offset2;
                     // rumble eeeeeet!! Zzzzzzzz
 
-                    camE = camW = Vector3.Zero;
+                    offset1 = offset2 = Vector3.Zero;
 
                     if (rumbleReal)
                     {
@@ -530,7 +526,7 @@ namespace Avatar_Showdown
                                         (float)nD1.rumbleFactorLeft,
                                         (float)nD1.rumbleFactorRight);
 
-                                camE = setOffset(nD1.rumbleFactorLeft, nD1.rumbleFactorRight);
+                                offset1 = setOffset(nD1.rumbleFactorLeft, nD1.rumbleFactorRight);
 
 
                                 if (Gc.IsTrialMode && !hasShownSellScreen)
@@ -566,8 +562,8 @@ namespace Avatar_Showdown
                                     Functions.SetRumble(secondPlayerIndex,
                                         (float)nD1.rumbleFactorLeft,
                                         (float)nD1.rumbleFactorRight);
-                                    camE = setOffset(nD2.rumbleFactorLeft, nD2.rumbleFactorRight);
-                                    camW = setOffset(nD1.rumbleFactorLeft, nD1.rumbleFactorRight);
+                                    offset1 = setOffset(nD2.rumbleFactorLeft, nD2.rumbleFactorRight);
+                                    offset2 = setOffset(nD1.rumbleFactorLeft, nD1.rumbleFactorRight);
                                 }
                             }
                         }
@@ -587,21 +583,21 @@ namespace Avatar_Showdown
                                 {
                                     Functions.SetRumble(firstPlayerIndex, (float)nD1.rumbleFactorLeft, (float)nD1.rumbleFactorRight);
                                 }
-                                camE = setOffset(nD2.rumbleFactorLeft, nD2.rumbleFactorRight);
-                                camW = setOffset(nD1.rumbleFactorLeft, nD1.rumbleFactorRight);
+                                offset1 = setOffset(nD2.rumbleFactorLeft, nD2.rumbleFactorRight);
+                                offset2 = setOffset(nD1.rumbleFactorLeft, nD1.rumbleFactorRight);
                             }
                         }
 
                         // avatars          
 
-                        Vector3 scrC = new Vector3((float)Sts.ScreenBoundsSafe.Center.X, -80, 0);
+                        Vector3 scrC = new Vector3(Sts.ScreenBoundsSafe.Center.X, -80, 0);
 
                         // this is a little different since both avatars
                         // are generally on the other side of the screen
                         float seperationMod = seperation - 40;
                         // Yaw turns the two avatars slightly toward each other; the guest side
                         // uses the negative value.
-                        float yaw = .22439948f;
+                        float yaw = MathHelper.Pi / 14f;
 
                         if (avatar1 != null)
                         {
@@ -616,38 +612,38 @@ namespace Avatar_Showdown
                                     // sprite; taller bands are checked first.
                                     if (avatar1.avatarDescription.Height > 1.6f)
                                     {
-                                        pos = new Vector3((float)Sts.ScreenBoundsSafe.Center.X + 100f, -250, 70f);
+                                        pos = new Vector3(Sts.ScreenBoundsSafe.Center.X + 100f, -250, 70f);
                                     }
                                     else if (avatar1.avatarDescription.Height > 1.5f)
                                     {
-                                        pos = new Vector3((float)Sts.ScreenBoundsSafe.Center.X + 65.70763f, -248.6347f, 70f);
+                                        pos = new Vector3(Sts.ScreenBoundsSafe.Center.X + 65.70763f, -248.6347f, 70f);
                                     }
                                     else if (avatar1.avatarDescription.Height > 1.48f)
                                     {
-                                        pos = new Vector3((float)Sts.ScreenBoundsSafe.Center.X + 71.68726f, -243.9242f, 70f);
+                                        pos = new Vector3(Sts.ScreenBoundsSafe.Center.X + 71.68726f, -243.9242f, 70f);
                                     }
                                     else if (avatar1.avatarDescription.Height > 1.42f)
                                     {
-                                        pos = new Vector3((float)Sts.ScreenBoundsSafe.Center.X + 60.59568f, -245.8182f, 70f);
+                                        pos = new Vector3(Sts.ScreenBoundsSafe.Center.X + 60.59568f, -245.8182f, 70f);
                                     }
                                     else
                                     {
-                                        pos = new Vector3((float)Sts.ScreenBoundsSafe.Center.X + 30.04160f, -250.16f, 70f);
+                                        pos = new Vector3(Sts.ScreenBoundsSafe.Center.X + 30.04160f, -250.16f, 70f);
                                     }
-                                    avatar1.Position = pos + camE;
+                                    avatar1.Position = pos + offset1;
                                     avatar1.Rotation = new Vector3(0f, -MathHelper.PiOver2, 0);
                                 }
                                 else
                                 {
-                                    avatar1.Position = scrC + camE;
-                                    avatar1.Rotation = new Vector3(-.19634955f * 1.0f, 0f, 0f);
+                                    avatar1.Position = scrC + offset1;
+                                    avatar1.Rotation = new Vector3(-MathHelper.Pi / 16f, 0f, 0f);
                                 }
 
                             }
                             else
                             {
-                                avatar1.Position = scrC - (Vector3.UnitX * seperationMod) + camE;
-                                avatar1.Rotation = new Vector3(-.19634955f * 1.0f, yaw, 0);
+                                avatar1.Position = scrC - (Vector3.UnitX * seperationMod) + offset1;
+                                avatar1.Rotation = new Vector3(-MathHelper.Pi / 16f, yaw, 0);
                             }
                         }
                         if (avatar2 != null)
@@ -656,18 +652,16 @@ namespace Avatar_Showdown
                             // i.e. 250 instead of 260 with the default separation of 300.
                             seperationMod -= 10;
 
-                            avatar2.Position = scrC + (Vector3.UnitX * seperationMod) + camW;
-                            avatar2.Rotation = new Vector3(-.19634955f * 1.0f, -yaw, 0);
+                            avatar2.Position = scrC + (Vector3.UnitX * seperationMod) + offset2;
+                            avatar2.Rotation = new Vector3(-MathHelper.Pi / 16f, -yaw, 0);
                         }
 
                         // for all gamers in the session (which isn't all gamers??)... 
                         foreach (NetworkGamer gamer in networkSession.AllGamers)
                         {
-                            MasNetData netData = ((Gamer)gamer).Tag as MasNetData;
+                            MasNetData netData = gamer.Tag as MasNetData;
 
-                            // Expressions are sent only when the face state changes. With a state
-                            // change for index 0 or 1, this assumes the matching avatar already
-                            // exists.
+                            // Expressions are sent only when the face state changes.
                             if (netData != null && netData.faceState != netData.lastFaceState)
                             {
                                 if (netData.GamerIndex == 0)
@@ -691,12 +685,11 @@ namespace Avatar_Showdown
 
         private Vector3 setOffset(double left, double right)
         {
-            // Shake strength is the mean of both motors. For example, left 0.4 and right 0.8 give
-            // 0.6, scaling a random direction by 6 units.
+            // Shake strength is the mean of both motors.
             float factor = (float)(left + right) / 2;
             Vector3 dir = Tools.GetRandomVector3();
 
-            return dir * (float)10f * factor;
+            return dir * 10f * factor;
         }
         #endregion
 
@@ -737,8 +730,8 @@ namespace Avatar_Showdown
                         showHud = !showHud;
                     }
 
-                    // The right stick of the first player always moves controlPosition, once per
-                    // local gamer per frame; Y is flipped so pushing up gives a negative offset.
+                    // The right stick of the first player moves controlPosition; Y is flipped so
+                    // pushing up gives a negative offset.
                     Vector2 cPosMod = input.CurrentGamePadStates[(int)firstPlayerIndex].ThumbSticks.Right;
                     cPosMod.Y *= -1f;
                     controlPosition += cPosMod;
@@ -780,7 +773,7 @@ namespace Avatar_Showdown
         {
             Texture2D texture = (top) ? Assets.tx_chair_arms : Assets.tx_chair;
 
-            Vector2 posMid = new Vector2((float)Sts.ScreenBounds.Center.X, 200);
+            Vector2 posMid = new Vector2(Sts.ScreenBounds.Center.X, 200);
             Vector2 chairPos = posMid;
 
             if (playMode == PlayMode.Solo)
@@ -867,14 +860,14 @@ namespace Avatar_Showdown
                                       pos - Vector2.UnitX * Assets.font_small.MeasureString(Resources.Faces).X / 2f, 2f, 8, Color.Black, Color.LightGray, 1.0f);
                 if (Gc.IsTrialMode)
                 {
-                    Vector2 uimWidth = Assets.font_small.MeasureString(Resources.UnlockInGame) / 2;
-                    Tools.drawOutlineText(Assets.font_small, spriteBatch, Resources.UnlockInGame, new Vector2((float)Sts.ScreenBounds.Center.X, Sts.ScreenBoundsSafe.Top + 20 + uimWidth.Y) - uimWidth, 2f, 12, Color.Black, Color.White, 1f);
+                    Vector2 origin = Assets.font_small.MeasureString(Resources.UnlockInGame) / 2;
+                    Tools.drawOutlineText(Assets.font_small, spriteBatch, Resources.UnlockInGame, new Vector2(Sts.ScreenBounds.Center.X, Sts.ScreenBoundsSafe.Top + 20 + origin.Y) - origin, 2f, 12, Color.Black, Color.White, 1f);
                 }
             }
             else
             {
                 // In two-player layouts the meters are mirrored: nD2's bars sit on the left and
-                // nD1's on the right, matching the shake offsets camE and camW.
+                // nD1's on the right, matching the shake offsets offset1 and offset2.
                 lowLeft.X -= seperation;
 
                 if (nD2 != null)
@@ -904,8 +897,8 @@ namespace Avatar_Showdown
                                       pos - Vector2.UnitX * Assets.font_small.MeasureString(Resources.Faces).X / 2f, 2f, 8, Color.Black, Color.LightGray, 1.0f);
 
 
-                Vector2 partnerWidth = Assets.font_small.MeasureString(Resources.ControlPartner) / 2;
-                Tools.drawOutlineText(Assets.font_small, spriteBatch, Resources.ControlPartner, new Vector2((float)Sts.ScreenBounds.Center.X, Sts.ScreenBoundsSafe.Top + 20 + partnerWidth.Y) - partnerWidth, 2f, 12, Color.Black, Color.White, 1f);
+                Vector2 origin = Assets.font_small.MeasureString(Resources.ControlPartner) / 2;
+                Tools.drawOutlineText(Assets.font_small, spriteBatch, Resources.ControlPartner, new Vector2(Sts.ScreenBounds.Center.X, Sts.ScreenBoundsSafe.Top + 20 + origin.Y) - origin, 2f, 12, Color.Black, Color.White, 1f);
 
             }
 
