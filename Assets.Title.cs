@@ -24,9 +24,6 @@ namespace Avatar_Showdown
         //AVATARS
         public static Avatar jonnyAv, jesseAv, jeremyAv, tyAv;
         
-        /// <summary>
-        /// Nothing in these files assigns this field.
-        /// </summary>
         public static AvatarManager MeetManager;
     }
 }

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Content;
 
-using Player = Microsoft.Xna.Framework.GamerServices.AvatarAnimationPreset;
 using Animation = CustomAvatarAnimation.CustomAvatarAnimationData;
 
 namespace Avatar_Showdown
@@ -111,7 +110,7 @@ namespace Avatar_Showdown
 
         /// <summary>
         /// Must run before any screen draws, since the static fields stay null until this loads
-        /// them. The content manager is kept for addC, which loads later.
+        /// them. The content manager is kept for addCharacter, which loads later.
         /// </summary>
         public static void Initialize(ContentManager content, GraphicsDevice graphicsDevice, GraphicsDeviceManager graphics)
         {
@@ -240,8 +239,8 @@ namespace Avatar_Showdown
                 // Each first load replaces the character list, so entries exist only for the icons
                 // added here.
                 Descriptions.Characters = new List<Character>();
-                addC("icon_mom", "mom");
-                addC("icon_hot", "girl");
+                addCharacter("icon_mom", "mom");
+                addCharacter("icon_hot", "girl");
                 #endregion
             }
         }
@@ -250,7 +249,7 @@ namespace Avatar_Showdown
         /// The icon name is a file under textures/icon; the second name goes unchanged into the
         /// Character.
         /// </summary>
-        private static void addC(String iconName, String fileName)
+        private static void addCharacter(String iconName, String fileName)
         {
             Descriptions.Characters.Add(new Character(content.Load<Texture2D>("textures/icon/" + iconName), fileName));
         }
@@ -347,8 +346,7 @@ namespace Avatar_Showdown
         {
             // Next(4) returns 0 to 3, so the default branch never runs; it is there only so every
             // path returns.
-            int i = Tools.Random.Next(4);
-            switch (i)
+            switch (Tools.Random.Next(4))
             {
                 case 0:
                     return button_A;

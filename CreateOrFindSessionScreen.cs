@@ -118,11 +118,11 @@ namespace Avatar_Showdown
                 NetworkSessionProperties properties = new NetworkSessionProperties();
                 // Slot 0 of the session properties carries the play mode as an int, so it can be
                 // read back from the session.
-                properties[0] = (int)playMode;
+                properties[(int)SessionProperties.PlayMode] = (int)playMode;
 
                 // Create the new session.
                 IAsyncResult asyncResult = NetworkSession.BeginCreate(sessionType, gamersToAdd,
-                                                                      2, 0,
+                                                                      Sts.MaxPlayers, 0,
                                                                       properties, null, null);
 
                 // Make the busy screen.

@@ -17,7 +17,7 @@ namespace Avatar_Showdown
         /// One slot per controller, indexed by (int)PlayerIndex, so One to Four map to 0 to 3. X
         /// holds the left motor level and Y the right.
         /// </summary>
-        public static Vector2[] vibrationLevels = new Vector2[4];
+        public static Vector2[] vibrationLevels = new Vector2[InputState.MaxInputs];
 
         /// <summary>
         /// Loads the main menu with the popup specified,
@@ -36,7 +36,7 @@ namespace Avatar_Showdown
 
         public static void SetRumble(PlayerIndex playerIndex, float leftAmount, float rightAmount)
         {
-            // This only records the levels; nothing in this method sends them to the controller.
+            // Records the levels; Game1 sends them to the pads each frame.
             vibrationLevels[(int)playerIndex] = new Vector2(leftAmount, rightAmount);
         }
 

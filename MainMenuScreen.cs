@@ -44,7 +44,7 @@ namespace Avatar_Showdown
             MenuEntry tellMenuEntry = new MenuEntry(Resources.TellFriends);
             MenuEntry creditsMenuEntry = new MenuEntry("Credits");
             MenuEntry pointsMenuEntry = new MenuEntry("CalleVo: Unstoppable");
-            MenuEntry xMENU = new MenuEntry("CalleVo");
+            MenuEntry calleVoME = new MenuEntry("CalleVo");
             unlockME = new MenuEntry(Resources.UnlockGame);
             MenuEntry exitMenuEntry = new MenuEntry(Resources.Exit);
             MenuEntry faceME = new MenuEntry("photos");
@@ -66,7 +66,7 @@ namespace Avatar_Showdown
             showdownME.Selected += showdownSelected;
             creditsMenuEntry.Selected += creditsSelected;
             pointsMenuEntry.Selected += pointsSelected;
-            xMENU.Selected += calleVoSelected;
+            calleVoME.Selected += calleVoSelected;
            updateME.Selected += updateSelected;
             unlockME.Selected += unlockSelected;
            exitMenuEntry.Selected += exitMESelected;
@@ -79,7 +79,7 @@ namespace Avatar_Showdown
             MenuEntries.Add(pointsMenuEntry);
             MenuEntries.Add(tellMenuEntry);
             MenuEntries.Add(creditsMenuEntry);
-            MenuEntries.Add(xMENU);
+            MenuEntries.Add(calleVoME);
          
             if (Guide.IsTrialMode)
             {
@@ -225,16 +225,14 @@ namespace Avatar_Showdown
         
         void showdownSelected(object sender, PlayerIndexEventArgs e)
         {
-            VideoPopUp vp = new PromoVideoScreen();
-            ScreenManager.AddScreen(vp,ControllingPlayer);
+            ScreenManager.AddScreen(new PromoVideoScreen(),ControllingPlayer);
         }
 
         void unstoppableSelected()
         {
             Assets.sfx_menu_accept.Play();
 
-            VideoPopUp vp = new UnstoppableVideoScreen();
-            ScreenManager.AddScreen(vp, ControllingPlayer);
+            ScreenManager.AddScreen(new UnstoppableVideoScreen(), ControllingPlayer);
         }
         
 
@@ -281,14 +279,14 @@ namespace Avatar_Showdown
         /// </summary>
         void CreateOrFindSession(NetworkSessionType sessionType,PlayMode playmode, PlayerIndex playerIndex)
         {
-            ProfileSignInScreen ssipc = new ProfileSignInScreen(sessionType);
-            ssipc.ProfileSignedIn += (object sender, EventArgs e) =>
+            ProfileSignInScreen profileSignIn = new ProfileSignInScreen(sessionType);
+            profileSignIn.ProfileSignedIn += (object sender, EventArgs e) =>
             {
-                GameScreen gameplayScreen = new CreateOrFindSessionScreen(sessionType,playmode);
-                ScreenManager.AddScreen(gameplayScreen, playerIndex);
+                GameScreen createOrFindScreen = new CreateOrFindSessionScreen(sessionType,playmode);
+                ScreenManager.AddScreen(createOrFindScreen, playerIndex);
             };
            
-            ScreenManager.AddScreen(ssipc,playerIndex);
+            ScreenManager.AddScreen(profileSignIn,playerIndex);
         }
 
         
@@ -367,15 +365,10 @@ namespace Avatar_Showdown
             base.Draw(gameTime);
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            Rectangle challengeR = new Rectangle(0, 0, 500, 375);
-            challengeR.X = Sts.ScreenBoundsSafe.Right - challengeR.Width -10;
-            challengeR.Y = Sts.ScreenBoundsSafe.Center.Y - challengeR.Height / 2;
 
             Color white = Color.White;
             // Alpha follows TransitionAlpha so the Y prompt fades with the screen transition.
             white.A = TransitionAlpha;
-            Color black = Color.Black;
-            black.A = TransitionAlpha;
 
 
             // Offsetting by the button size puts its top-left so the image sits flush in the

@@ -24,14 +24,14 @@ namespace Avatar_Showdown
         //Screen Dimensions
         public static Rectangle ScreenBounds = new Rectangle(0, 0, 1280, 720);
         /// <summary>
-        /// Left empty here, so it must be set before anything reads it.
+        /// Set by Game1.Initialize from the viewport's title-safe area.
         /// </summary>
         public static Rectangle ScreenBoundsSafe;
         public static float GetDepth(DepthCat depthCategory)
         {
-            // Maps a depth category to a layer depth by dividing by 26, so category 13 gives 0.5;
+            // Maps a depth category to a layer depth by dividing by 26;
             // values above 26 fall outside 0 to 1.
-            return (float)((int)depthCategory / 26f);
+            return (int)depthCategory / 26f;
         }
         //How Many Players per Game
         public static int MaxPlayers = 2;

@@ -21,17 +21,17 @@ namespace Avatar_Showdown
         {
             message = "OMG! Look at Avatar Massage Online on the Indie Games channel! No way!";
 
-            MenuEntry MEChooseFromList = new MenuEntry(Resources.TellAll);
-            MenuEntry MESendAll = new MenuEntry(Resources.TellSelect);
+            MenuEntry MESendAll = new MenuEntry(Resources.TellAll);
+            MenuEntry MEChooseFromList = new MenuEntry(Resources.TellSelect);
             MenuEntry MEBack = new MenuEntry(Resources.Back);
 
-            MEChooseFromList.Selected += allSelected;
-            MESendAll.Selected += chooseSelected;
+            MESendAll.Selected += allSelected;
+            MEChooseFromList.Selected += chooseSelected;
             // Back reuses the cancel handler, which closes this screen.
             MEBack.Selected += OnCancel;
 
-            MenuEntries.Add(MEChooseFromList);
             MenuEntries.Add(MESendAll);
+            MenuEntries.Add(MEChooseFromList);
             MenuEntries.Add(MEBack);
         }
 

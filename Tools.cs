@@ -96,14 +96,14 @@ namespace Avatar_Showdown
             {
                 // vectorAngle is the standard angle plus π/2, so tan(vectorAngle + π/2) equals the
                 // slope dy/dx. This gives the line's Y where it meets x = upper.X.
-                b.Y = start.Y + (upper.X - start.X) * (float)Math.Tan(vectorAngle + MathHelper.Pi / 2);
+                b.Y = start.Y + (upper.X - start.X) * (float)Math.Tan(vectorAngle + MathHelper.PiOver2);
 
             }
             else if (vector.X < lower.X)
             {
                 /* Using a theorhm that the suppositious lines will always reflect their angle mathematically,
                  * this equation will be true.*/  
-                b.Y = start.Y - (start.X-lower.X) * (float)Math.Tan(vectorAngle + (MathHelper.Pi / 2));
+                b.Y = start.Y - (start.X-lower.X) * (float)Math.Tan(vectorAngle + MathHelper.PiOver2);
             }
             // Now find the Y value which clamps it in the Y axis, starting with the upper border
             if (vector.Y > upper.Y)
@@ -204,10 +204,9 @@ namespace Avatar_Showdown
 
         public static bool GetRandomBool(float probability)
         {
-            float test = GetRandomFloat(0, 1);
             // A probability of 1 or more always returns true. A probability of 0 returns true only
             // when NextDouble gives exactly 0.
-            if (test <= (probability))
+            if (GetRandomFloat(0, 1) <= probability)
                 return true;
             return false;
         }
@@ -228,10 +227,9 @@ namespace Avatar_Showdown
             // which pulls the channels toward similar values. With min 100, max 200 and min2 150,
             // every channel falls in 150 to 199.
             float min2 = GetRandomFloat(min, max);
-            Color result = new Color((byte)(min2 + GetRandomFloat(0f, max - min2)),
+            return new Color((byte)(min2 + GetRandomFloat(0f, max - min2)),
             (byte)(min2 + GetRandomFloat(0f, max - min2)),
             (byte)(min2 + GetRandomFloat(0f, max - min2)));
-            return result;
         }
 
         public static Color GetRandomColor() {
@@ -293,10 +291,9 @@ namespace Avatar_Showdown
 
         public static Texture2D FlipTexture(Texture2D texture, bool horizontal)
         {
-            Texture2D result = texture;
             Color[] data = new Color[texture.Width * texture.Height];
             texture.GetData<Color>(data);
-            return result;
+            return texture;
         }
         public static float Pitch(float range)
         {
@@ -360,7 +357,6 @@ namespace Avatar_Showdown
         public static void drawOutlineText(SpriteFont font, SpriteBatch spriteBatch, String text, Vector2 position, float offset, int count, Color foreColor, Color backColor, float scale)
         {
             Vector2 origin = Vector2.Zero;
-            float radius = offset;
             for (int i = 0; i < count; i++)
             {
                 // Using i + 1 makes the steps run from one step up to a full 2π.
@@ -374,13 +370,13 @@ namespace Avatar_Showdown
         /// <summary>
         /// Draws a bordered rectangle.
         /// </summary>
-        /// <param name="spriteBatch">Assets.SpriteBatch object to draw with.</param>
+        /// <param name="spriteBatch">SpriteBatch object to draw with.</param>
         /// <param name="rectangle">Rectangle to draw.</param>
         /// <param name="color">Color of the lines.</param>
         /// <param name="thickness">Width of said lines.</param>
         public static void DrawBorder(SpriteBatch spriteBatch, Rectangle rectangle, float rotation, Color color, int thickness)
         {
-            // Adjust the scale of the rectangle to reflect that Assets.SpriteBatch transforms from the 
+            // Adjust the scale of the rectangle to reflect that SpriteBatch transforms from the 
             // middle of a drawn object
             rectangle.X += rectangle.Width / 2;
             rectangle.Y += rectangle.Height / 2;
