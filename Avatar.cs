@@ -55,7 +55,7 @@ namespace Avatar_Showdown
             hasSetBones = true;
             // Animation types numbered 0 to 8 index idleAnimations directly; anything higher plays
             // from customAnimations at animationIndex.
-            if ((int)currentType <= 8) //Idle
+            if (currentType <= AnimationType.Idle4) //Idle
             {
                 IsIdling = true;
                 idleAnimations[(int)currentType].Update(gameTime.ElapsedGameTime, false);
@@ -98,9 +98,7 @@ namespace Avatar_Showdown
                 // The timer counts down but nothing here clears IsTurned, so the head stays turned
                 // until IsTurned is set false elsewhere.
                 turnTimer -= gameTime.ElapsedGameTime.TotalSeconds;
-                Matrix rotation = currentBoneTransforms[19];
-                rotation = Matrix.CreateRotationY(this.turnRotation);
-                currentBoneTransforms[19] = rotation;
+                currentBoneTransforms[19] = Matrix.CreateRotationY(this.turnRotation);
             }
             else
             {
@@ -115,7 +113,7 @@ namespace Avatar_Showdown
                 // Light comes mostly from negative X with a small Z part; the renderer uses this
                 // direction as given.
                 this.avatarRenderer.LightDirection = Vector3.UnitZ - Vector3.UnitX*100;
-                this.avatarRenderer.Draw((IList<Matrix>)this.currentBoneTransforms , customExpression);
+                this.avatarRenderer.Draw(this.currentBoneTransforms , customExpression);
             }
         }
         /// <summary>
@@ -141,8 +139,7 @@ namespace Avatar_Showdown
             }
             else
             {
-                // Indexes idleAnimations by the enum value, so a non-idle type above the array
-                // length throws here.
+                // Indexes idleAnimations by the enum value.
                 this.idleAnimations[(int)currentType].CurrentPosition = TimeSpan.Zero;
             }
             if (animationType == AnimationType.Punch)

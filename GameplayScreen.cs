@@ -64,19 +64,19 @@ namespace Avatar_Showdown
             if (networkSession != null)
             {
                 
-                SignedInGamer remote = null;
+                SignedInGamer opponent = null;
                 // The opponent is the last local gamer who is not GamerOne; if none is found the
                 // showdown gets a null second gamer. Offline matches use GamerTwo instead.
                 foreach (LocalNetworkGamer gamer in networkSession.LocalGamers)
                 {
                     if (GamerManager.GamerOne != gamer.SignedInGamer)
                     {
-                        remote = gamer.SignedInGamer;
+                        opponent = gamer.SignedInGamer;
                     }
                 }
-                if (remote != null)
+                if (opponent != null)
                 {
-                    showdown = new Showdown(GamerManager.GamerOne, remote);
+                    showdown = new Showdown(GamerManager.GamerOne, opponent);
                 }
                 else
                 {
@@ -258,15 +258,15 @@ namespace Avatar_Showdown
             if (networkSession != null)
             {
                 // The count includes both local and remote gamers.
-                string sessionName = "Players: " + networkSession.AllGamers.Count;
+                string message = "Players: " + networkSession.AllGamers.Count;
 
-                Vector2 sessionNamePosition = new Vector2(100, 480);
+                Vector2 messagePosition = new Vector2(100, 480);
 
                
                
 
-                spriteBatch.DrawString(gameFont, sessionName,
-                                       sessionNamePosition, Color.White);
+                spriteBatch.DrawString(gameFont, message,
+                                       messagePosition, Color.White);
 
                 
             }
@@ -283,8 +283,7 @@ namespace Avatar_Showdown
             // If the game is transitioning on or off, fade it out to black.
             if (TransitionPosition > 0)
             {
-                // The fade is the inverse of TransitionAlpha: fully transitioned on (255) gives 0,
-                // halfway (about 128) gives about 127.
+                // The fade is the inverse of TransitionAlpha.
                 ScreenManager.FadeBackBufferToBlack(255 - TransitionAlpha);
             }
         }

@@ -56,7 +56,6 @@ namespace Avatar_Showdown
 
         public override void LoadContent()
         {
-            ContentManager content = ScreenManager.Game.Content;
 
         }
 
@@ -96,8 +95,7 @@ namespace Avatar_Showdown
                 else if ( (networkSession.IsHost == false && networkSession == null || networkSession.IsDisposed == true) || networkSession.SessionState == NetworkSessionState.Ended)
                 {
                     NetworkSessionComponent.EndSessionImmediately(ScreenManager);
-                    MessageBoxScreen dis = new MessageBoxScreen("you have been disconnected");
-                    Functions.GoToMainMenu(dis, null);
+                    Functions.GoToMainMenu(new MessageBoxScreen("you have been disconnected"), null);
                 }
                 // The session has to be pumped every frame to send and receive data and to raise
                 // its state changes.
@@ -205,8 +203,7 @@ namespace Avatar_Showdown
             else
             {
 
-                PlayerIndex i = gamer.SignedInGamer.PlayerIndex;
-                NetworkSessionComponent.LeaveSession(ScreenManager, i);
+                NetworkSessionComponent.LeaveSession(ScreenManager, gamer.SignedInGamer.PlayerIndex);
 
             }
         }
@@ -217,7 +214,7 @@ namespace Avatar_Showdown
             {
                 SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
                 SpriteFont font = ScreenManager.Font;
-                Vector2 message = new Vector2(Sts.ScreenBoundsSafe.Center.X - 320, Sts.ScreenBoundsSafe.Center.Y - 10);
+                Vector2 messagePosition = new Vector2(Sts.ScreenBoundsSafe.Center.X - 320, Sts.ScreenBoundsSafe.Center.Y - 10);
                 Color color = Color.Black;
                 Color color2 = Color.White;
                 // Both text colors take the screen's TransitionAlpha so the lobby fades with the
@@ -229,7 +226,7 @@ namespace Avatar_Showdown
 
                 if (networkSession.AllGamers.Count > 1)
                 {
-                    Vector2 pos = message;
+                    Vector2 pos = messagePosition;
                     Tools.drawOutlineText(font, spriteBatch, "press", pos, 3, 16, color2, color, 1);
                     // Each piece starts after the width of the one before it plus a gap, giving
                     // "press [A] when ready" on one line.

@@ -79,7 +79,6 @@ namespace Avatar_Showdown
 
         protected override void LoadContent()
         {
-            ContentManager content = Game.Content;
 
             spriteBatch = new SpriteBatch(GraphicsDevice);
             font = Assets.font_large;
@@ -231,10 +230,9 @@ namespace Avatar_Showdown
 
 			spriteBatch.Begin();
 
-            // alpha is expected in 0–255. The byte cast wraps larger values, for example 300
-            // becomes 44.
+            // alpha is expected in 0–255; the byte cast wraps larger values.
             spriteBatch.Draw(blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height),
-                  new Color((byte)0, (byte)0, (byte)0, (byte)alpha));
+                  new Color(0, 0, 0, (byte)alpha));
 
 			spriteBatch.End();
 		}
@@ -244,27 +242,26 @@ namespace Avatar_Showdown
 
         public void DrawSideText(SpriteBatch spriteBatch, String text, Vector2 position, float scale)
         {
-            // At scale 1, this gives 18 outline copies 4 px out.
             drawOutlineText(Assets.font_small, spriteBatch, text, position,  4 * scale, (int)(18 * scale), Color.White, Color.Black, scale);   
         }
 
 
         /// <summary>
-        /// Draws count copies in backColor on a circle of radius offset, spaced 2π/count apart
-        /// (22.5° for 16), then foreColor on top.
+        /// Draws count copies in backColor on a circle of radius offset, spaced 2π/count apart,
+        /// then foreColor on top.
         /// </summary>
         public static void drawOutlineText(SpriteFont font, SpriteBatch spriteBatch, String text, Vector2 position, float offset, int count, Color foreColor, Color backColor, float scale)
         {
 
-            Vector2 centered = Vector2.Zero;
+            Vector2 origin = Vector2.Zero;
 
             for (int i = 0; i < count; i++)
             {
                 Vector2 pos = position + Tools.RadiansToVector((float)(2 * Math.PI / count) * (i + 1)) * offset;
-                spriteBatch.DrawString(font, text, pos, backColor, 0, centered, scale, SpriteEffects.None, 0);
+                spriteBatch.DrawString(font, text, pos, backColor, 0, origin, scale, SpriteEffects.None, 0);
             }
 
-            spriteBatch.DrawString(font, text, position, foreColor, 0, centered, scale, SpriteEffects.None, 0);
+            spriteBatch.DrawString(font, text, position, foreColor, 0, origin, scale, SpriteEffects.None, 0);
         }
 	}
 }

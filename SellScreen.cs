@@ -86,7 +86,6 @@ namespace Avatar_Showdown
 
         void buySelected(object sender, PlayerIndexEventArgs e)
         {
-            // The index is stored but not read anywhere else in this class.
             outIndex = e.PlayerIndex;
 
             // Check that the right gamers are signed in.
@@ -189,22 +188,22 @@ namespace Avatar_Showdown
             Microsoft.Xna.Framework.Graphics.Color textColor = Microsoft.Xna.Framework.Graphics.Color.Black;
             textColor.A = TransitionAlpha;
 
-            float fff = 1.0f;
-            Vector2 size = Assets.font_large.MeasureString(titleText) * fff;
+            float titleScale = 1.0f;
+            Vector2 size = Assets.font_large.MeasureString(titleText) * titleScale;
             Vector2 pos = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Top + 25);
             pos.X -= size.X/2;
 
-            Tools.drawOutlineText(Assets.font_large, spriteBatch, titleText, pos, 5, 16, textColor, outlineColor, fff);
+            Tools.drawOutlineText(Assets.font_large, spriteBatch, titleText, pos, 5, 16, textColor, outlineColor, titleScale);
 
-            Vector2 ffpos = new Vector2(Sts.ScreenBoundsSafe.Left, Sts.ScreenBoundsSafe.Top);
+            Vector2 textPosition = new Vector2(Sts.ScreenBoundsSafe.Left, Sts.ScreenBoundsSafe.Top);
 
-            ffpos += new Vector2(25, 70);
+            textPosition += new Vector2(25, 70);
 
 
             // Moves the body text down by the title height less 25, keeping it below the title at
             // any font size.
-            ffpos.Y += (size.Y - 25);
-            drawOutlineText(Assets.font_small, spriteBatch, text, ffpos, 1.5f, 16, textColor, outlineColor, scale);
+            textPosition.Y += (size.Y - 25);
+            drawOutlineText(Assets.font_small, spriteBatch, text, textPosition, 1.5f, 16, textColor, outlineColor, scale);
             spriteBatch.End();
         }
 

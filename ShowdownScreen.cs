@@ -284,8 +284,7 @@ namespace Avatar_Showdown
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             spriteBatch.Begin();
-            // Centres the texture: with the screen centre at (640, 360), a 1280×720 texture starts
-            // at (0, 0).
+            // Centres the texture on the screen.
             spriteBatch.Draw(backgroundTexture,
                 new Vector2(Sts.ScreenBounds.Center.X, Sts.ScreenBounds.Center.Y) - new Vector2(backgroundTexture.Width, backgroundTexture.Height) / 2,
                 Color.White);

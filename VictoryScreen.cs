@@ -22,7 +22,7 @@ namespace Avatar_Showdown
 
         /// <summary>
         /// Avatar placement: each stands offset units left or right of the safe-area centre, and
-        /// rotation (pi/6, 30 degrees) turns the two by opposite amounts about Y.
+        /// rotation turns the two by opposite amounts about Y.
         /// </summary>
         float zoom = -100;
         float offset = 300;
@@ -176,10 +176,10 @@ namespace Avatar_Showdown
 
             // Measured at the same 1.3 scale passed to drawOutlineText, so subtracting half the
             // width centres the drawn text.
-            Vector2 offset = Assets.font_large.MeasureString(winnerText) * 1.3f;
-            Vector2 position = new Vector2((float)Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Top + 40);
+            Vector2 textSize = Assets.font_large.MeasureString(winnerText) * 1.3f;
+            Vector2 position = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Top + 40);
                            
-            position.X -= offset.X / 2f;
+            position.X -= textSize.X / 2f;
             position.Y += 30;
             Tools.drawOutlineText(Assets.font_large, s, winnerText, position, 3, 16, Color.Red, Color.Black, 1.3f);
 
@@ -187,12 +187,12 @@ namespace Avatar_Showdown
             if (winner != "NONAME")
             {
                 winnerText = "wins!";
-                offset = Assets.font_large.MeasureString(winnerText) * 1.3f;
+                textSize = Assets.font_large.MeasureString(winnerText) * 1.3f;
                 // The second line sits one scaled line height below the first; both get the same
                 // extra 30 pixels.
-                position = new Vector2((float)Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Top + 30 + offset.Y);
+                position = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Top + 30 + textSize.Y);
 
-                position.X -= offset.X / 2f;
+                position.X -= textSize.X / 2f;
                 position.Y += 30;
                 Tools.drawOutlineText(Assets.font_large, s, winnerText, position, 3, 16, Color.Red, Color.Black, 1.3f);
             }
@@ -210,8 +210,7 @@ namespace Avatar_Showdown
 
         /// <summary>
         /// Menu drawing for this screen: a parchment panel 3/5 of the safe width and 20 pixels
-        /// taller than the safe height, centred, with entries centred horizontally. For a 1152x648
-        /// safe area the panel is 691x668.
+        /// taller than the safe height, centred, with entries centred horizontally.
         /// </summary>
         void baseDraw(GameTime gameTime)
         {
@@ -301,8 +300,7 @@ namespace Avatar_Showdown
             Assets.ScreenManager.DrawDojo = false;
 
             // CPU ladder: a CPU win drops the level by one but never below LowestLevel; a player
-            // win raises it, with no upper limit here. With CurrentLevel 3 and LowestLevel 3, a
-            // CPU win leaves it at 3.
+            // win raises it, with no upper limit here.
             if (cpLevel > 0)
             {
                 if (winner == "NONAME")  // cpu win
