@@ -19,16 +19,16 @@ namespace Avatar_Showdown
 
         public List<Avatar> avatars;
 
-        private float cameraArc = 0.31415927F;
-        private float cameraRotation = 3.1415927F;
-        private float cameraDistance = 2.5f;
+        private float cameraArc = CameraDefaultArc;
+        private float cameraRotation = CameraDefaultRotation;
+        private float cameraDistance = CameraDefaultDistance;
 
         /// <summary>
         /// The arc default is pi/10 and the rotation default is pi, which puts the camera on the
         /// opposite side of the avatars.
         /// </summary>
-        private const float CameraDefaultArc = 0.31415927F;
-        private const float CameraDefaultRotation = 3.1415927F;
+        private const float CameraDefaultArc = MathHelper.Pi / 10;
+        private const float CameraDefaultRotation = MathHelper.Pi;
         private const float CameraDefaultDistance = 2.5f;
 
         /// <summary>
@@ -61,22 +61,22 @@ namespace Avatar_Showdown
             idleAnimations[7] = new AvatarAnimation(AvatarAnimationPreset.GestureD);
             idleAnimations[presetanimationlength - 1] = new AvatarAnimation(AvatarAnimationPreset.Idle0);
 
-            var input = Assets.av_massage;
-            customAnimations[0] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(input.Name,
-                 input.Length, input.Keyframes);
+            var animation = Assets.av_massage;
+            customAnimations[0] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(animation.Name,
+                 animation.Length, animation.Keyframes);
 
-            input = Assets.av_faint;
-            customAnimations[1] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(input.Name,
-                 input.Length, input.Keyframes);
+            animation = Assets.av_faint;
+            customAnimations[1] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(animation.Name,
+                 animation.Length, animation.Keyframes);
 
-            input = Assets.av_laying;
-            customAnimations[2] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(input.Name,
-                 input.Length, input.Keyframes);
+            animation = Assets.av_laying;
+            customAnimations[2] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(animation.Name,
+                 animation.Length, animation.Keyframes);
 
-            input = Assets.av_sitting;
+            animation = Assets.av_sitting;
             // Slot 3 is never filled, so it stays null in every avatar.
-            customAnimations[4] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(input.Name,
-                 input.Length, input.Keyframes);
+            customAnimations[4] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(animation.Name,
+                 animation.Length, animation.Keyframes);
 
             // Uses the viewport aspect at load time, so a later resolution change leaves the
             // projection unchanged.
@@ -128,7 +128,7 @@ namespace Avatar_Showdown
 
         public void Update(GameTime gameTime)
         {
-            HandleCameraInput();
+            UpdateCamera();
 
             for (int i = 0; i < avatars.Count; i++)
             {
@@ -136,7 +136,7 @@ namespace Avatar_Showdown
             } 
         }
 
-        private void HandleCameraInput()
+        private void UpdateCamera()
         {
             // The clamps run every frame and hold distance to 2 to 5 and arc to about -pi/4 to
             // pi/5.

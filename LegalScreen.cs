@@ -78,7 +78,6 @@ namespace Avatar_Showdown
             Color color = Color.Black;
 
             color = Color.Black;
-            // This alpha is computed but not used; the fill below is fully opaque black.
             color.A = (byte)(TransitionPosition * 255);
 
             ScreenManager.SpriteBatch.Begin();

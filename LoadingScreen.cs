@@ -56,8 +56,7 @@ namespace Avatar_Showdown {
 		/// </summary>
 		public static void Load(ScreenManager screenManager, bool loadingIsSlow, Microsoft.Xna.Framework.PlayerIndex? controllingPlayer, params GameScreen[] screensToLoad) {
 			{
-				var screensToLoad_ = screenManager.GetScreens();
-				foreach (var screen in screensToLoad_) {
+				foreach (var screen in screenManager.GetScreens()) {
 					screen.ExitScreen();
 				}
 			}
@@ -78,8 +77,7 @@ namespace Avatar_Showdown {
 				}
 				ScreenManager.RemoveScreen(this);
 				{
-					var screensToLoad_ = screensToLoad;
-					foreach (var screen in screensToLoad_) {
+					foreach (var screen in screensToLoad) {
 						if ((screen != null)) {
 							ScreenManager.AddScreen(screen, this.ControllingPlayer);
 						}
@@ -109,13 +107,13 @@ namespace Avatar_Showdown {
 				Microsoft.Xna.Framework.Graphics.SpriteFont spriteFont = Assets.font_xl;
 				float scale = 1;
 				string msg = Resources.Loading.ToLower();
-				Microsoft.Xna.Framework.Vector2 vector = (spriteFont.MeasureString(msg) * scale);
-				Microsoft.Xna.Framework.Vector2 pos = new Microsoft.Xna.Framework.Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Center.Y) - vector / 2;
+				Microsoft.Xna.Framework.Vector2 textSize = (spriteFont.MeasureString(msg) * scale);
+				Microsoft.Xna.Framework.Vector2 pos = new Microsoft.Xna.Framework.Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Center.Y) - textSize / 2;
 				Microsoft.Xna.Framework.Rectangle rect = Sts.ScreenBounds;
 				Microsoft.Xna.Framework.Graphics.Color color = new Microsoft.Xna.Framework.Graphics.Color(0, 0, 0, this.TransitionAlpha);
 				
 				loadAnimationTimer = (loadAnimationTimer + gameTime.ElapsedGameTime);
-				// Cycles 0 to 3 at five steps per second; for example, 0.9 s gives 4 % 4 = 0.
+				// Cycles 0 to 3 at five steps per second.
 				int frame = ((int) ((loadAnimationTimer.TotalSeconds * 5))) % 4;
 				
 				spriteBatch.Begin();
@@ -138,8 +136,7 @@ namespace Avatar_Showdown {
 		}
 		
 		/// <summary>
-		/// Converts Stopwatch ticks to TimeSpan ticks. At a frequency of 3,000,000, 100,000 ticks
-		/// becomes 333,333, about 33.3 ms. The totals are the load start plus only this frame's
+		/// Converts Stopwatch ticks to TimeSpan ticks. The totals are the load start plus only this frame's
 		/// elapsed time.
 		/// </summary>
 		Microsoft.Xna.Framework.GameTime GetGameTime(ref long lastTime) {

@@ -127,8 +127,7 @@ namespace Avatar_Showdown
             // popping to the new state.
             float fadeSpeed = (float)gameTime.ElapsedGameTime.TotalSeconds * 8;
 
-            // A full fade takes 1/8 second: at 60 frames a second each frame moves about 0.133, so
-            // about 8 frames. The clamp keeps the value within 0 to 1.
+            // A full fade takes 1/8 second. The clamp keeps the value within 0 to 1.
             if (isSelected)
                 selectionFade = Math.Min(selectionFade + fadeSpeed, 1);
             else

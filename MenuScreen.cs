@@ -201,8 +201,7 @@ namespace Avatar_Showdown
 
             // Calculate the position of the rectangle based off of the position Vector2 value
             rectangle.X = (int)(position.X - Assets.font_large.MeasureString("X").X / 2f);
-            // Centres the block, then adds 40. For example, a safe centre of 360 with four 40-high
-            // entries (160 total) puts the first entry at 320.
+            // Centres the block vertically, 40 below the safe centre.
             position.Y = Sts.ScreenBoundsSafe.Center.Y - totalHeight / 2 + 40;
             rectangle.Y = (int)(position.Y - Assets.font_large.MeasureString("X").Y / 2f);
 
@@ -215,8 +214,6 @@ namespace Avatar_Showdown
 
             rectangle.X =(int)( position.X );
 
-            // Inflate grows both sides, so the rectangle gains 100 in width and 150 in height
-            // overall.
             rectangle.Inflate(scrollBorder, (int)(scrollBorder * 1.5f));
 
             // Stored for other code to use; this method never draws it.

@@ -94,7 +94,7 @@ namespace Avatar_Showdown
 
             borderColor.A = TransitionAlpha;
             // Fill alpha runs from 0 when fully off to 180 when fully on, so the box stays partly
-            // see-through. Halfway through the transition it is 90.
+            // see-through.
             backgroundColor.A = (byte)((1f-TransitionPosition) * 180);
             textBackColor.A = TransitionAlpha;
             textForeColor.A = TransitionAlpha;
@@ -103,7 +103,6 @@ namespace Avatar_Showdown
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             SpriteFont spriteFont = ScreenManager.Font;
 
-            // At full alpha 255 this dims the screens beneath by 170, about two thirds.
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
@@ -112,8 +111,7 @@ namespace Avatar_Showdown
             Vector2 textPosition = (viewportSize - textSize) / 2;
             // Text is centred, then moved 10 pixels down.
             textPosition.Y += 10;
-            // Pads the text by 64 on each side and 36 above and below. For example, 300x40 text
-            // gives a 428x112 box.
+            // Pads the text by 64 on each side and 36 above and below.
             Rectangle boxRectangle = new Rectangle((int)textPosition.X - 64, (int)textPosition.Y - 36, (int)textSize.X + 128, (int)textSize.Y + 72);
             // Extra height makes room for the button row drawn below the message.
             boxRectangle.Height += 80;

@@ -104,12 +104,11 @@ namespace Avatar_Showdown
             spriteBatch.Begin();
 
             // Pulse the size of the spinner.
-            float rotation = (float)Math.Abs(Math.Cos(10 * gameTime.TotalGameTime.TotalSeconds)) / 2;
+            float scale = (float)Math.Abs(Math.Cos(10 * gameTime.TotalGameTime.TotalSeconds)) / 2;
 
-            // The origin is half the texture width on both axes, which centres the spinner only
-            // when the texture is square.
+            // The origin is half the texture width on both axes.
             spriteBatch.Draw(catTexture, textPosition, null, color,
-                                0, textSize / 2f, rotation, SpriteEffects.None, 0);
+                                0, textSize / 2f, scale, SpriteEffects.None, 0);
 
             spriteBatch.End();
         }

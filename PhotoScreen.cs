@@ -90,18 +90,17 @@ namespace Avatar_Showdown
             }
             // Movement
             Vector2 movement = input.CurrentGamePadStates[(int)playerIndex].ThumbSticks.Left;
-            // This local shadows the rotation field, hence this.rotation below; both sticks are
-            // read from this screen's player only.
-            Vector2 rotation = input.CurrentGamePadStates[(int)playerIndex].ThumbSticks.Right;
+            // Both sticks are read from this screen's player only.
+            Vector2 rightStick = input.CurrentGamePadStates[(int)playerIndex].ThumbSticks.Right;
 
             // Raw stick values from -1 to 1 are added per call, so full tilt moves one unit per
             // call regardless of frame time.
             position.X += movement.X;
             position.Y -= movement.Y;
-            position.Z -= rotation.Y;
+            position.Z -= rightStick.Y;
             // Full right-stick tilt turns 0.1 radian per call; the left trigger minus the right
             // pitches up to 1 radian per call.
-            this.rotation.Y += rotation.X * 0.10f;
+            this.rotation.Y += rightStick.X * 0.10f;
             this.rotation.X += input.CurrentGamePadStates[(int)playerIndex].Triggers.Left - input.CurrentGamePadStates[(int)playerIndex].Triggers.Right;
         }
 

@@ -23,10 +23,6 @@ namespace Avatar_Showdown
         // the reaction of this player at a particular time in the game
         public double reactionTime;
 
-        /// <summary>
-        /// flashTime is stored, but the reaction time is built by adding up elapsed time rather
-        /// than subtracting from it.
-        /// </summary>
         bool timerStarted;          // has the flash happened, so can start counting?
         double flashTime;           // when did the flash happen
 
@@ -102,7 +98,7 @@ namespace Avatar_Showdown
         {
             Avatar.SetExpression(ExpressionType.Dead);
             // A quarter turn about Z lays the avatar on its side.
-            Avatar.Rotation = new Vector3(0, 0, MathHelper.Pi / 2);
+            Avatar.Rotation = new Vector3(0, 0, MathHelper.PiOver2);
         }
         
         /// <summary>
@@ -152,14 +148,12 @@ namespace Avatar_Showdown
         /// </summary>
         public void Update(GameTime gameTime)
         {
-            // Velocity is damped by 0.9 every update. With no new input it falls to about 35%
-            // after 10 updates (0.9^10 ≈ 0.35).
+            // Velocity is damped by 0.9 every update.
             Avatar.Velocity *= 0.9f;
 
             if (timerStarted && !hasReacted)
             {
-                // Adds real elapsed time each update between the flash and the reaction, e.g. 15
-                // updates at 1/60 s give 0.25 s.
+                // Adds real elapsed time each update between the flash and the reaction.
                 reactionTime += gameTime.ElapsedRealTime.TotalSeconds;
             }
         }

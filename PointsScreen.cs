@@ -134,8 +134,7 @@ namespace Avatar_Showdown
                         sprites[2].DelayFrame(0.3);
                     }
                 }
-                // Flight time is two frames at FrameRate/60 plus the pause. If FrameRate is 12,
-                // that is 24/60 + 0.3 = 0.7 s.
+                // Flight time is two frames at FrameRate/60 plus the pause.
                 double throwDuration = ((2) * sprites[2].FrameRate)/60 + 0.3;
 
                 // The throw begins when the sprite reaches frame 3, and only once until the flight
@@ -158,8 +157,7 @@ namespace Avatar_Showdown
                 
                 // Progress rises from 0 to 1 over the first half of the flight and falls back to 0
                 // over the second. Taking the square root makes the blade rise fast and linger
-                // near the top. For example, at a quarter of the flight y = 0.5 and sqrt gives
-                // about 0.71.
+                // near the top.
                 float y = (float)(timeSinceThrow/throwDuration);
 
                 const float setAt = 0.5f;

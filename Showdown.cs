@@ -117,7 +117,7 @@ namespace Avatar_Showdown
         void decideFlashTime()
         {
             decideTimer.Stop();
-            // Random wait, in seconds, between 1 and 5 as passed to Tools.GetRandomFloat.
+            // Random wait in seconds.
             flashTime = Tools.GetRandomFloat(1, 5);
             hasDecided = true;
             player1.TellFlashTime(flashTime);

@@ -90,8 +90,7 @@ namespace Avatar_Showdown
         {
             get
             {
-                // Frames are numbered row-major. With tilesX 4 and 64-pixel tiles, frame 5 is
-                // column 1, row 1, at (64, 64).
+                // Frames are numbered row-major.
                 int X = (frame % tilesX) * tileWidth;
                 int Y = (frame / tilesX) * tileHeight;
 
@@ -110,8 +109,7 @@ namespace Avatar_Showdown
 
         #region Constructors
         /// <summary>
-        /// A single-frame sprite. Frame rate 0 makes the interval infinite, so Update never
-        /// advances it.
+        /// A single-frame sprite.
         /// </summary>
         public Sprite(Texture2D texture)
             : this(texture, 1, 1, 1, 1, 0, 0, false)

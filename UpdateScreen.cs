@@ -98,8 +98,7 @@ namespace Avatar_Showdown
 
         /// <summary>
         /// Outline pass: draws the text count times in the back colour around a circle of radius
-        /// offset, then once in the fore colour on top. With count 16 the copies sit 22.5 degrees
-        /// apart, and since (i + 1) is used the last copy lands at 2π.
+        /// offset, then once in the fore colour on top.
         /// </summary>
         public static void drawOutlineText(SpriteFont font, SpriteBatch spriteBatch, string text, Vector2 position, float offset, int count, Color foreColor, Color backColor, float scale)
         {

@@ -92,7 +92,6 @@ namespace Avatar_Showdown
             }
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
-            // Integer maths gives alpha 170 when TransitionAlpha is 255.
             ScreenManager.FadeBackBufferToBlack(this.TransitionAlpha * 2 / 3);
 
             Color fadeColor = Color.Black;
@@ -111,8 +110,7 @@ namespace Avatar_Showdown
 
                 if (videoTexture != null)
                 {
-                    // The size is always width × height, centred on the safe area. With a 1280×720
-                    // safe area centred at (640, 360), the top-left is (128, -24).
+                    // The size is always width × height, centred on the safe area.
                     Rectangle drawRectangle = new Rectangle(Sts.ScreenBoundsSafe.Center.X - width / 2,
                                                             Sts.ScreenBoundsSafe.Center.Y - height / 2, width, height);
                     spriteBatch.Draw(videoTexture, drawRectangle, Color.White);
