@@ -2,9 +2,6 @@
 
 
 namespace Avatar_Showdown {
-	/// <summary>
-	/// Values follow declaration order, so inserting a member renumbers later ones.
-	/// </summary>
 	public enum AnimationType {
 		Shocked,
 		

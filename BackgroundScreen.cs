@@ -52,9 +52,8 @@ namespace Avatar_Showdown
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Rectangle fullscreen = Sts.ScreenBounds;
 
-            byte fade = TransitionAlpha;
             Color color = Color.White;
-            color.A = fade;
+            color.A = TransitionAlpha;
 
             // The fade is only drawn when DrawDojo is set.
             if (Assets.ScreenManager.DrawDojo) { ScreenManager.FadeBackBufferToBlack(255 - TransitionAlpha); }

@@ -21,7 +21,7 @@ namespace Avatar_Showdown
 
         public override void Draw(GameTime gameTime)
         {
-            // The backdrop reaches two-thirds black: a TransitionAlpha of 255 gives 170.
+            // The backdrop reaches two-thirds black.
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
             // The image fades in and out with the transition.
             white.A = TransitionAlpha;

@@ -42,9 +42,9 @@ namespace Avatar_Showdown
         {
             SpriteBatch sb = ScreenManager.SpriteBatch;
 
-            Color color = Color.White, shadowColor = Color.Black;
+            Color color = Color.White, textColor = Color.Black;
             color.A = TransitionAlpha;
-            shadowColor.A = TransitionAlpha;
+            textColor.A = TransitionAlpha;
 
             sb.Begin();
             
@@ -59,7 +59,7 @@ namespace Avatar_Showdown
                 pos.X -= Assets.font_small.MeasureString(messages[i]).X / 2f;
 
                 Tools.drawOutlineText(Assets.font_small, sb,
-                    messages[i], pos, 1f, 12, shadowColor, color, 1f);
+                    messages[i], pos, 1f, 12, textColor, color, 1f);
 
                 // Two line spacings per message leave a gap between entries.
                 position.Y += Assets.font_small.LineSpacing * 2;

@@ -58,9 +58,9 @@ namespace Avatar_Showdown
             assetName = Path.Combine("descriptions", assetName);
             // Files are read from descriptions/<FileName>.txt under the title location; a missing
             // file throws when the reader opens it.
-            string bin = Path.Combine(Microsoft.Xna.Framework.Storage.StorageContainer.TitleLocation, assetName);
+            string path = Path.Combine(Microsoft.Xna.Framework.Storage.StorageContainer.TitleLocation, assetName);
 
-            StreamReader stream = new StreamReader(bin);
+            StreamReader stream = new StreamReader(path);
 
             string line;
             int ctr = 0;
@@ -68,8 +68,7 @@ namespace Avatar_Showdown
             // lines overruns the array, and fewer lines leave the rest zero.
             while ((line = stream.ReadLine()) != null)
             {
-                byte num = Byte.Parse(line);
-                desc[ctr] = num;
+                desc[ctr] = Byte.Parse(line);
                 ctr++;
             }
 

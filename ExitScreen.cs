@@ -17,8 +17,7 @@ namespace Avatar_Showdown
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
-            double time = gameTime.ElapsedGameTime.TotalSeconds;
-            onTime += time;
+            onTime += gameTime.ElapsedGameTime.TotalSeconds;
 
             // The 0.85 second wait outlasts the 0.7 second fade-in, so the screen is fully black
             // for a moment before the game exits.

@@ -33,8 +33,7 @@ namespace Avatar_Showdown
             texture = image;
             position = new Vector2(Sts.ScreenBounds.Center.X, Sts.ScreenBounds.Center.Y) - new Vector2(texture.Width, texture.Height) / 2;
             // The scroll range runs from twice the safe-area top above the image down to where the
-            // image bottom meets the safe-area bottom. For example, a 1500-pixel image with a safe
-            // height of 648 gives max = 852.
+            // image bottom meets the safe-area bottom.
             min = -2*(Sts.ScreenBoundsSafe.Top);
             max = texture.Height - Sts.ScreenBoundsSafe.Height;
             if (scroll) {

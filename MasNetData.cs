@@ -67,19 +67,19 @@ namespace Avatar_Showdown
 
             // The else-if chain sets one face per call, with A taking priority over B, then X,
             // then Y.
-            if (input.IsNewButtonPress(Buttons.A, (PlayerIndex)PlayerIndex, out playerIndex))
+            if (input.IsNewButtonPress(Buttons.A, PlayerIndex, out playerIndex))
             {
                 faceState = 0;                
             }
-            else if (input.IsNewButtonPress(Buttons.B, (PlayerIndex)PlayerIndex, out playerIndex))
+            else if (input.IsNewButtonPress(Buttons.B, PlayerIndex, out playerIndex))
             {
                 faceState = 1;
             }
-            else if (input.IsNewButtonPress(Buttons.X, (PlayerIndex)PlayerIndex, out playerIndex))
+            else if (input.IsNewButtonPress(Buttons.X, PlayerIndex, out playerIndex))
             {
                 faceState = 2;
             }
-            else if (input.IsNewButtonPress(Buttons.Y, (PlayerIndex)PlayerIndex, out playerIndex))
+            else if (input.IsNewButtonPress(Buttons.Y, PlayerIndex, out playerIndex))
             {
                 faceState = 3;
             }

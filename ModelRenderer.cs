@@ -6,9 +6,6 @@ namespace Avatar_Showdown
 { 
     static class ModelRenderer
     {
-        /// <summary>
-        /// The body is empty, so calling this draws nothing.
-        /// </summary>
         public static void DrawModel(Model model, Matrix world, Matrix view, Matrix projection)
         {
         } 

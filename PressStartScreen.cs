@@ -28,11 +28,11 @@ namespace Avatar_Showdown
         /// </summary>
         static bool hasPlayedOnce = false;
         Vector2 titlePosition;
-        Vector2 startPositon;
+        Vector2 startPosition;
 
         /// <summary>
         /// Seconds this screen has been active or under a focused screen. It drives the title
-        /// animation in gs.
+        /// animation in getTitleScale.
         /// </summary>
         double timeOn = 0;
 
@@ -44,9 +44,9 @@ namespace Avatar_Showdown
             this.MenuEntries.Add(pressStart);
             // Anchors the prompt at the bottom centre of the safe area. It is moved left by half
             // its width and up by its full height.
-            this.startPositon = new Vector2(Sts.ScreenBoundsSafe.Center.X, (float)Sts.ScreenBoundsSafe.Bottom);
-            this.startPositon.X -= Assets.font_large.MeasureString(Resources.PressStart).X / 2f;
-            this.startPositon.Y -= Assets.font_large.MeasureString(Resources.PressStart).Y;
+            this.startPosition = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Bottom);
+            this.startPosition.X -= Assets.font_large.MeasureString(Resources.PressStart).X / 2f;
+            this.startPosition.Y -= Assets.font_large.MeasureString(Resources.PressStart).Y;
             TransitionOffTime = TimeSpan.FromSeconds(0.5);
             this.drawScroll = false;
         }
@@ -137,20 +137,20 @@ namespace Avatar_Showdown
 
             spriteBatch.Begin();
 
-            // Pulsing alpha. Since |sin| is in 0..1, blendColor runs from 0.3 to 1 with a period
-            // of pi seconds. For example, TransitionAlpha 255 at sin 0 gives fade 76.
-            float blendColor = .7f * (1f-(float)Math.Abs(Math.Sin(gameTime.TotalGameTime.TotalSeconds)));
-            blendColor = 1f - blendColor;
-            byte fade = (byte)(TransitionAlpha * blendColor);
+            // Pulsing alpha. Since |sin| is in 0..1, pulse runs from 0.3 to 1 with a period
+            // of pi seconds.
+            float pulse = .7f * (1f-(float)Math.Abs(Math.Sin(gameTime.TotalGameTime.TotalSeconds)));
+            pulse = 1f - pulse;
+            byte fade = (byte)(TransitionAlpha * pulse);
 
-            Color backColor = Color.Black;
-            backColor.A = fade;
+            Color textColor = Color.Black;
+            textColor.A = fade;
 
-            Color tempColor = Color.White;
-            tempColor.A = fade;
+            Color outlineColor = Color.White;
+            outlineColor.A = fade;
             if (hasPlayedOnce)
             {
-                Tools.drawOutlineText(Assets.font_large, spriteBatch, Resources.PressStart.ToLower(), startPositon, 5, 16, backColor, tempColor, 1f);
+                Tools.drawOutlineText(Assets.font_large, spriteBatch, Resources.PressStart.ToLower(), startPosition, 5, 16, textColor, outlineColor, 1f);
             }
             this.drawTitle(spriteBatch);
 
@@ -167,21 +167,21 @@ namespace Avatar_Showdown
 
             // Each piece is hidden until its start time, shrinks from startScale to 1, then holds
             // at 1. The avatar piece goes from 4x to 1x between 0.1 and 0.6 seconds.
-            scale = this.gs(.1, .6, 4f);
+            scale = this.getTitleScale(.1, .6, 4f);
             center= new Vector2(Assets.tx_title_avatar.Width, Assets.tx_title_avatar.Height) / 2f;
             spriteBatch.Draw(Assets.tx_title_avatar, pos, null, Color.White, 0f, center, scale, SpriteEffects.None, 0f);
 
-            scale = this.gs(.9, 1.3, 6f);
+            scale = this.getTitleScale(.9, 1.3, 6f);
             pos.Y += 100;
             center = new Vector2(Assets.tx_title_zombie.Width, Assets.tx_title_zombie.Height) / 2f;
             spriteBatch.Draw(Assets.tx_title_zombie, pos, null, Color.White, 0f, center, scale, SpriteEffects.None, 0f);
 
-            scale = this.gs(1.6, 2.1, 6f);
+            scale = this.getTitleScale(1.6, 2.1, 6f);
             pos.Y += 105;
             center = new Vector2(Assets.tx_title_massage.Width, Assets.tx_title_massage.Height) / 2f;
             spriteBatch.Draw(Assets.tx_title_massage, pos, null, Color.White, 0f, center, scale, SpriteEffects.None, 0f);
 
-            scale = this.gs(4, 4.5, 6f);
+            scale = this.getTitleScale(4, 4.5, 6f);
             pos.X -= 20;
             pos.Y += 70;
             center = new Vector2(Assets.tx_title_online.Width, Assets.tx_title_online.Height) / 2f;
@@ -189,7 +189,7 @@ namespace Avatar_Showdown
 
             // The last piece appears last and starts largest, shrinking from 15x between 5.7 and
             // 7.5 seconds.
-            scale = this.gs(5.7, 7.5, 15f);
+            scale = this.getTitleScale(5.7, 7.5, 15f);
             pos.X += 238;
             pos.Y += 18;
             center = new Vector2(Assets.tx_title_two.Width, Assets.tx_title_two.Height) / 2f;
@@ -197,10 +197,9 @@ namespace Avatar_Showdown
         }
 
         /// <summary>
-        /// Returns 0 up to startTime, 1 from endTime, and a linear mix in between. With (0.1, 0.6,
-        /// 4) and timeOn 0.35 it returns 2.5.
+        /// Returns 0 up to startTime, 1 from endTime, and a linear mix in between.
         /// </summary>
-        float gs(double startTime, double endTime, float startScale)
+        float getTitleScale(double startTime, double endTime, float startScale)
         {
             if (this.timeOn <= startTime)
                 return 0f;

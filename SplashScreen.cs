@@ -74,8 +74,7 @@ namespace Avatar_Showdown
             }
             
             Color fadeColor = Color.Black;
-            // TransitionPosition runs from 1 (off) to 0 (fully on). At 0.5 the alpha is 127, a
-            // half-dark overlay.
+            // TransitionPosition runs from 1 (off) to 0 (fully on).
             fadeColor.A = (byte)(TransitionPosition*255);
 
             String text = "CALLEVO\nGAMES";

@@ -2,9 +2,6 @@
 
 
 namespace Avatar_Showdown {
-	/// <summary>
-	/// Its only member, massage, has the value 0.
-	/// </summary>
 	internal enum bonePose {
 		massage,
 	}
