@@ -987,25 +987,24 @@ namespace Avatar_Showdown
 
             float value = (left + right) * 0.5f;
 
-            // The average of both rumbles is split into six equal bands of 1/6 each. For example,
-            // an average of 0.5 falls in the fourth band.
-            if (value < 0.16666666666666666666666666666667f)
+            // The average of both rumbles is split into six equal bands of 1/6 each.
+            if (value < 1f / 6f)
             {
                 return "Zero";
             }
-            else if (value < 0.16666666666666666666666666666667f * 2.0f)
+            else if (value < 1f / 6f * 2.0f)
             {
                 return "Beiber Mode";
             }
-            else if (value < 0.16666666666666666666666666666667f * 3.0f)
+            else if (value < 1f / 6f * 3.0f)
             {
                 return "Weak Sister Mode";
             }
-            else if (value < 0.16666666666666666666666666666667f * 4.0f)
+            else if (value < 1f / 6f * 4.0f)
             {
                 return "Meh Mode";
             }
-            else if (value < 0.16666666666666666666666666666667f * 5.0f)
+            else if (value < 1f / 6f * 5.0f)
             {
                 return "Double Rainbow Mode";
             }
